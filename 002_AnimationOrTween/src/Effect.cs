@@ -1,0 +1,18 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty effect component.
+/// </summary>
+public class Effect : MonoBehaviour {
+	// Use this for initialization
+	void Start ()
+    {
+		
+	}
+	
+	// Update is called once per frame
+	void Update ()
+    {
+		
+	}
+}

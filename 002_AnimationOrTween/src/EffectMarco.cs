@@ -1,0 +1,19 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty effect component.
+/// </summary>
+public class EffectMarco : MonoBehaviour
+{
+	// Use this for initialization
+	void Start ()
+    {
+		
+	}
+	
+	// Update is called once per frame
+	void Update ()
+    {
+		
+	}
+}
