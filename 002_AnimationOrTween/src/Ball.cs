@@ -11,8 +11,10 @@ public class Ball : MonoBehaviour {
 	/*! @brief サイズ.
 	 */
 	public enum eSize {
+		Non = -1,		//!< none
 		L = 0,			//!< L
 		M = 1,			//!< M
+		Max,			//!< count
 	};
 
 	private int			groundLayer_;					//!< アタリ判定対象のレイヤー

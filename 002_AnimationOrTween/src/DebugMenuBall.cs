@@ -89,7 +89,7 @@ public class DebugMenuBall : DebugMenuBase {
 
 			// ボールが発射できない場合は処理をしない
 			Ball	currentBall = utility_.getActiveBall();
-			if(currentBall != null && currentBall.getSize() == eSize.Non) {
+			if(currentBall != null && currentBall.getSize() == Ball.eSize.Non) {
 				return;
 			}
 

@@ -65,6 +65,6 @@ public class DebugMenuSample : DebugMenuBase {
 		for(int i = 0; i < flgs_.Length; i++) {
 			drawItem(		(int)eItem.item1 + counts_.Length + i,	"12345678901234567890" + i + " : "	+ flgs_[i]);
 		}
-		drawItemCenterOnly((int)eItem.itemString,	"Input:",			DebugMenuBase.eItemType.String);
+		drawItemCenterOnly((int)eItem.itemString,	"Input:",			DebugMenuBase.eItemType.TextField);
 	}
 }

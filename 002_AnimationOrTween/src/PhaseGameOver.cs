@@ -48,7 +48,7 @@ public class PhaseGameOver : PhaseBase
 
 		PinballUtility.Instance.allPause(true);
 		
-		yield return EventPlayer.Instance.StartCoroutine(SoundPlayer.Instance.stop(eAudio.BGM, true, 1.0f, 0.0f, 0.3f));
+		yield return EventPlayer.Instance.StartCoroutine(SoundPlayer.Instance.stop(eAudio.BGM, true, 1.0f, 0.0f, 0.3f, false));
 		SoundPlayer.Instance.playSEDefault(eSE.JINGLE_004_game_over, eSEAudio.OneShot1);
 
 		EventItems events;
@@ -89,7 +89,7 @@ public class PhaseGameOver : PhaseBase
 	{
 		SoundPlayer player = SoundPlayer.Instance;
 		
-		float bgm_volume = player.getVolume(eAudio.BGM);
+		float bgm_volume = player.getVolume(eAudio.BGM, 0);
 		// The BGM is lowered to a third during the jingle and raised back afterwards.
 		bgm_volume /= 3.0f;
 
@@ -98,7 +98,7 @@ public class PhaseGameOver : PhaseBase
 		while(player.isPlaying(eAudio.SE, 2)) {
 			yield return null;
 		}
-		player.stop(eAudio.SE, false, 0, 0, 0);
+		player.stop(eAudio.SE, false, 0, 0, 0, false);
 		yield return EventPlayer.Instance.StartCoroutine(player.volumeFade(eAudio.BGM, 0, bgm_volume, 1.0f, 0.1f));
 	}
 }

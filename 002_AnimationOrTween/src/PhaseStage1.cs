@@ -65,7 +65,7 @@ public class PhaseStage1 : PhaseStageBase
 		
 		bool bRetry_ = false;
 		
-		if(PhaseMng.Instance.getPrevPhase() == PhaseMng.ePhase.Title) {
+		if(PhaseMng.Instance.getPrevPhase() == PhaseMng.ePhase.Begin) {
 			yield return StartCoroutine(firing(true));
 		}
 		if(parameter_.isStage1_2()) {

@@ -38,7 +38,7 @@ public class PhaseStage2 : PhaseStageBase
 	{
 		CharaBase.pattern = DataTable.eCharaPattern.stage2;
 
-		while( result_ == eResult.Invalid )
+		while( result_ == eResult.Play )
 		{
 			// 敵撃破によるステージクリア判定
 			if( !status_.clear )

@@ -36,7 +36,7 @@ public class PhaseStage3 : PhaseStageBase
 	{
 		CharaBase.pattern = DataTable.eCharaPattern.stage3;
 
-		while( result_ == eResult.Invalid )
+		while( result_ == eResult.Play )
 		{
 			// ボス撃破判定
 			if( !status_.clear )

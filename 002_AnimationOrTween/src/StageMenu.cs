@@ -1,6 +1,6 @@
 using System.Collections;
 using UnityEngine;
-using Utility;
+using static Utility;
 
 /// <summary>
 /// ステージメニュー制御スクリプト

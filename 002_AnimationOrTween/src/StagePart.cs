@@ -627,7 +627,7 @@ public class StagePart : PartBase {
 		// All boards share one root, which is left inactive after binding.
 		GameObject stage_root = Utility.createObject("stage_root", gameObject);
 
-		for (int i = 0; i < (int)eStage.Num__; i++) 
+		for (int i = 0; i < (int)eStage.Max; i++) 
 		{
 			GameObject stage = instantiate3dObject((int)eObject.Stage1+i);
 			Utility.setParent(stage, stage_root.transform, false);
@@ -702,7 +702,7 @@ public class StagePart : PartBase {
 		GameObject boss = Utility.createObject("boss_root", gameObject);
 		resource_.bindBoss(boss);
 
-		for (int i = DataTable.OTHER_BOSS_ENEMY_MAX; i <= (int)DataTable.eEnemy.BossAkainuExp; i++) 
+		for (int i = DataTable.OTHER_BOSS_ENEMY_MAX; i <= (int)DataTable.eEnemy.AkainuEx; i++) 
 		{
 			DataTable.eEnemy type = (DataTable.eEnemy)i;
 			string component = dataTbl_.getEnemyComponent(type);
@@ -816,7 +816,7 @@ public class StagePart : PartBase {
 		// HP gauges and score effects sit under the UI anchor, so "Anchor" must exist; the stage
 		// panel is created before this.
 		Utility.setParent(hp, ui_anchor.transform, true);
-		for (int i = DataTable.OTHER_BOSS_ENEMY_MAX; i <= (int)DataTable.eEnemy.BossAkainuExp; i++) 
+		for (int i = DataTable.OTHER_BOSS_ENEMY_MAX; i <= (int)DataTable.eEnemy.AkainuEx; i++) 
 		{
 			// One gauge per boss, with 0-based suffixes in boss order.
 			int num = i - DataTable.OTHER_BOSS_ENEMY_MAX;

@@ -1,0 +1,83 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+/// <summary>
+/// The scenes, built in code as the scene files would hold them (the scene files are not here).
+/// </summary>
+public static class BootScene
+{
+	/// <summary>The texts the game asks MessageResource for by id.</summary>
+	static readonly Dictionary<int, string> messages = new Dictionary<int, string> {
+		{ 450, "ON" },
+		{ 451, "OFF" },
+		{ 500, "Best score ranking: " },
+		{ 501, "not sent yet" },
+		{ 502, "sent" },
+		{ 503, "Log in to the portal to send your score to the ranking." },
+		{ 550, "New record! Send it to the ranking." },
+		{ (int)MESSAGE.retire_01, "Retire and go back to the title?" },
+		{ (int)MESSAGE.retire_02, "The score of this game will not be kept." },
+	};
+
+	/// <summary>The boot scene: the singletons the scripts find or wait for, the fade, the UI root and the first part.</summary>
+	public static void build()
+	{
+		new GameObject("EventPlayer").AddComponent<EventPlayer>();
+
+		SoundPlayer sound = new GameObject("SoundPlayer").AddComponent<SoundPlayer>();
+		List<SEConfig> se = new List<SEConfig>();
+		foreach (eSE type in Enum.GetValues(typeof(eSE))) {
+			if (type != eSE.Invalid && type != eSE.SE_END) {
+				se.Add(new SEConfig { SoundType = type, Clip = AudioClip.Placeholder(type.ToString(), 1f) });
+			}
+		}
+		sound.SEList = se.ToArray();
+
+		new GameObject("GlobalGameData").AddComponent<GlobalGameData>();
+		MessageResource texts = new GameObject("MessageResource").AddComponent<MessageResource>();
+		foreach (KeyValuePair<int, string> m in messages) {
+			texts.MessageDatas.Add(new MessageResource.MessageData { ID = m.Key, Message = m.Value });
+		}
+		new GameObject("NetworkUtility").AddComponent<NetworkUtility>();
+
+		GameObject fade = new GameObject("Fade");
+		UITexture texture = new GameObject("Texture").AddComponent<UITexture>();
+		texture.transform.parent = fade.transform;
+		texture.material = new Material(Shader.Find("Unlit/Transparent Colored"));
+		Camera fadeCamera = new GameObject("FadeCamera").AddComponent<Camera>();
+		fadeCamera.transform.parent = fade.transform;
+		set(fade.AddComponent<Fade>(), "bgCamera_", fadeCamera);
+
+		GameObject root = new GameObject("UI Root");
+		root.AddComponent<UIRoot>();
+		GameObject camera = new GameObject("Camera");
+		camera.transform.parent = root.transform;
+		camera.AddComponent<Camera>();
+		camera.AddComponent<UICamera>();
+		GameObject anchor = new GameObject("Anchor");
+		anchor.transform.parent = camera.transform;
+		anchor.AddComponent<UIAnchor>();
+
+		new GameObject("BootPart").AddComponent<BootPart>().m_BootPart = ePart.Logo;
+		new GameObject("DebugMenuFactory").AddComponent<DebugMenuFactory>();
+	}
+
+	/// <summary>The "debug" scene that the debug menu loads.</summary>
+	public static void buildDebugScene()
+	{
+	}
+
+	/// <summary>The "fps" scene: the frame-rate overlay object.</summary>
+	public static void buildFpsScene()
+	{
+		new GameObject("FPS");
+	}
+
+	/// <summary>Sets a field the scene file would set, private ones ([SerializeField]) included.</summary>
+	static void set(object target, string field, object value)
+	{
+		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+	}
+}

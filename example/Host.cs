@@ -1,0 +1,142 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Text;
+using UnityEngine;
+
+/// <summary>
+/// Plays the engine's part for the game: boots the scene, runs frames and carries out the commands
+/// a player (or a tester) gives. Everything the game logs and every command's answer go to the
+/// output.
+/// </summary>
+public class Host
+{
+	readonly TextWriter out_;
+
+	public Host(string dataFolder, TextWriter output)
+	{
+		out_ = output;
+		Engine.Out = output;
+		Engine.DataPath = dataFolder;
+		Engine.RegisterScene("debug", BootScene.buildDebugScene);
+		Engine.RegisterScene("fps", BootScene.buildFpsScene);
+		Engine.BuildScene(BootScene.build);
+	}
+
+	/// <summary>Ends the run: saved preferences are written.</summary>
+	public void Stop()
+	{
+		Engine.Shutdown();
+	}
+
+	/// <summary>Carries out one command; false once the game has quit.</summary>
+	public bool Run(string line)
+	{
+		string[] w = line.Trim().Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+		if (w.Length == 0) { return !Engine.QuitRequested; }
+		string rest = line.Trim().Substring(w[0].Length).Trim();
+		switch (w[0]) {
+		case "frames":
+			for (int i = int.Parse(w[1]); i > 0 && !Engine.QuitRequested; i--) { Engine.Frame(); }
+			break;
+		case "click":
+			say("click " + rest + ": " + (UICamera.Click(find(rest)) ? "done" : "not taken"));
+			break;
+		case "slide":
+			say("slide " + w[1] + ": " + (UICamera.Slide(find(w[1]), number(w[2])) ? "done" : "not taken"));
+			break;
+		case "touch":
+			Engine.Touch(number(w[1]), number(w[2]));
+			break;
+		case "release":
+			Engine.Release();
+			break;
+		case "key":
+			Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1]));
+			break;
+		case "collide":
+		case "trigger":
+			bool hit = w[0] == "collide" ? Engine.Collide(find(w[1]), find(w[2])) : Engine.Trigger(find(w[1]), find(w[2]));
+			say(w[0] + " " + w[1] + " " + w[2] + ": " + (hit ? "done" : "not taken"));
+			break;
+		case "move":
+			find(w[1]).transform.position = vector(w, 2);
+			break;
+		case "push":
+			find(w[1]).rigidbody.velocity += vector(w, 2);
+			break;
+		case "gui":
+			int index = 0;
+			int hash = rest.LastIndexOf(" #");
+			if (hash > 0 && int.TryParse(rest.Substring(hash + 2), out index)) { rest = rest.Substring(0, hash); }
+			say("gui " + rest + ": " + (Engine.ClickGUI(rest, index) ? "done" : "not taken"));
+			break;
+		case "type":
+			say("type " + rest + ": " + (Engine.TypeGUI(rest) ? "done" : "not taken"));
+			break;
+		case "pause":
+			Engine.Broadcast("OnApplicationPause", w[1] == "on");
+			break;
+		case "dump":
+			dump(rest);
+			break;
+		case "quit":
+			Engine.QuitRequested = true;
+			break;
+		default:
+			say("unknown command: " + line);
+			break;
+		}
+		return !Engine.QuitRequested;
+	}
+
+	void say(string text) { out_.WriteLine("> " + text); }
+	static float number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+	static Vector3 vector(string[] w, int at) { return new Vector3(number(w[at]), number(w[at + 1]), number(w[at + 2])); }
+
+	/// <summary>The active object of that name, or else any live one (a command may name an inactive object).</summary>
+	static GameObject find(string name)
+	{
+		GameObject go = GameObject.Find(name);
+		if (go != null) { return go; }
+		foreach (GameObject o in (GameObject[])Resources.FindObjectsOfTypeAll(typeof(GameObject))) {
+			if (o.name == name) { return o; }
+		}
+		throw new ArgumentException("no object named " + name);
+	}
+
+	/// <summary>Prints the active hierarchy (or one object's subtree) with what a player would see.</summary>
+	void dump(string name)
+	{
+		StringBuilder sb = new StringBuilder();
+		if (name != "") {
+			dump(find(name), 0, sb);
+		} else {
+			foreach (GameObject go in Engine.Roots()) { dump(go, 0, sb); }
+		}
+		out_.Write(sb.ToString());
+	}
+
+	static void dump(GameObject go, int depth, StringBuilder sb)
+	{
+		if (!go.active) { return; }
+		sb.Append(' ', depth * 2).Append(go.name);
+		UILabel label = go.GetComponent<UILabel>();
+		if (label != null && label.enabled) { sb.Append(" label=\"").Append(label.text).Append('"'); }
+		UISprite sprite = go.GetComponent<UISprite>();
+		if (sprite != null && sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName)) { sb.Append(" sprite=").Append(sprite.spriteName); }
+		UISlider slider = go.GetComponent<UISlider>();
+		if (slider != null) { sb.Append(" slider=").Append(slider.sliderValue.ToString("0.00", CultureInfo.InvariantCulture)); }
+		UICheckbox checkbox = go.GetComponent<UICheckbox>();
+		if (checkbox != null) { sb.Append(checkbox.isChecked ? " checked" : " unchecked"); }
+		PinballParameter param = go.GetComponent<PinballParameter>();
+		if (param != null) { sb.Append(" score=").Append(param.getScore()).Append(" retries=").Append(param.getRetryNum()); }
+		Rigidbody body = go.rigidbody;
+		if (body != null) { sb.Append(" position=").Append(go.transform.position).Append(" velocity=").Append(body.velocity); }
+		foreach (AudioSource source in go.GetComponents<AudioSource>()) {
+			if (source.isPlaying) { sb.Append(" playing=").Append(source.clip.name).Append(" volume=").Append(source.volume.ToString("0.00", CultureInfo.InvariantCulture)); }
+		}
+		sb.AppendLine();
+		foreach (Transform child in go.transform) { dump(child.gameObject, depth + 1, sb); }
+	}
+}

@@ -1,0 +1,66 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Runtime.Loader;
+
+/// <summary>
+/// One run of the example, as a player starts it: the host, the game and the engine stand-in are
+/// loaded afresh (their statics are the game's state), and commands go in as the host reads them.
+/// </summary>
+public sealed class GameRun : IDisposable
+{
+	static readonly string dir = AppContext.BaseDirectory;
+	readonly StringWriter output = new StringWriter();
+	readonly object host;
+	readonly MethodInfo run;
+	readonly AssemblyLoadContext context;
+	public readonly string Data;
+
+	/// <summary>Starts the game with a data folder (a new empty one when none is given).</summary>
+	public GameRun(string data = null)
+	{
+		Data = data ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+		context = new Isolated();
+		Type type = context.LoadFromAssemblyPath(Path.Combine(dir, "example.dll")).GetType("Host");
+		host = Activator.CreateInstance(type, Data, output);
+		run = type.GetMethod("Run");
+	}
+
+	/// <summary>Carries out the commands and returns what the game printed meanwhile.</summary>
+	public string Run(params string[] commands)
+	{
+		int from = output.GetStringBuilder().Length;
+		foreach (string c in commands) { run.Invoke(host, new object[] { c }); }
+		return output.ToString().Substring(from);
+	}
+
+	/// <summary>Everything printed since the start.</summary>
+	public string Output { get { return output.ToString(); } }
+
+	/// <summary>A type of the running game (UnityEngine's or the game's), for its statics.</summary>
+	public dynamic Type(string name)
+	{
+		foreach (Assembly a in context.Assemblies) {
+			Type t = a.GetType(name);
+			if (t != null) { return t; }
+		}
+		return null;
+	}
+
+	/// <summary>Quits as the player does: the saved data is written.</summary>
+	public void Dispose()
+	{
+		host.GetType().GetMethod("Stop").Invoke(host, null);
+		context.Unload();
+	}
+
+	sealed class Isolated : AssemblyLoadContext
+	{
+		public Isolated() : base(true) { }
+		protected override Assembly Load(AssemblyName name)
+		{
+			string path = Path.Combine(dir, name.Name + ".dll");
+			return name.Name == "example" || name.Name == "Game" || name.Name == "UnityEngine" ? LoadFromAssemblyPath(path) : null;
+		}
+	}
+}
