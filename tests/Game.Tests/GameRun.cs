@@ -37,15 +37,50 @@ public sealed class GameRun : IDisposable
 	/// <summary>Everything printed since the start.</summary>
 	public string Output { get { return output.ToString(); } }
 
-	/// <summary>A type of the running game (UnityEngine's or the game's), for its statics.</summary>
-	public dynamic Type(string name)
+	/// <summary>A type of the running game (UnityEngine's or the game's).</summary>
+	public Type TypeOf(string name)
 	{
 		foreach (Assembly a in context.Assemblies) {
 			Type t = a.GetType(name);
 			if (t != null) { return t; }
 		}
-		return null;
+		throw new ArgumentException("no type " + name);
 	}
+
+	/// <summary>The static members of a type of the running game, e.g. run.Type("SoundPlayer").Instance.</summary>
+	public dynamic Type(string name) { return new Statics(TypeOf(name)); }
+
+	sealed class Statics : System.Dynamic.DynamicObject
+	{
+		const BindingFlags all = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy;
+		readonly Type type;
+		public Statics(Type type) { this.type = type; }
+		public override bool TryGetMember(System.Dynamic.GetMemberBinder binder, out object result)
+		{
+			PropertyInfo p = type.GetProperty(binder.Name, all);
+			result = p != null ? p.GetValue(null) : type.GetField(binder.Name, all).GetValue(null);
+			return true;
+		}
+		public override bool TrySetMember(System.Dynamic.SetMemberBinder binder, object value)
+		{
+			PropertyInfo p = type.GetProperty(binder.Name, all);
+			if (p != null) { p.SetValue(null, value); } else { type.GetField(binder.Name, all).SetValue(null, value); }
+			return true;
+		}
+		public override bool TryInvokeMember(System.Dynamic.InvokeMemberBinder binder, object[] args, out object result)
+		{
+			foreach (MethodInfo m in type.GetMethods(all)) {
+				if (m.Name == binder.Name && m.GetParameters().Length == args.Length) {
+					result = m.Invoke(null, args);
+					return true;
+				}
+			}
+			throw new MissingMethodException(type.Name, binder.Name);
+		}
+	}
+
+	/// <summary>A value of one of the running game's enums.</summary>
+	public dynamic Enum(string type, string name) { return System.Enum.Parse(TypeOf(type), name); }
 
 	/// <summary>Quits as the player does: the saved data is written.</summary>
 	public void Dispose()
