@@ -61,12 +61,25 @@ public static class BootScene
 		anchor.AddComponent<UIAnchor>();
 
 		new GameObject("BootPart").AddComponent<BootPart>().m_BootPart = ePart.Logo;
-		new GameObject("DebugMenuFactory").AddComponent<DebugMenuFactory>();
+		new GameObject("DebugMenuFactory").AddComponent<DebugMenuTrigger>();
 	}
 
 	/// <summary>The "debug" scene that the debug menu loads.</summary>
 	public static void buildDebugScene()
 	{
+		DebugMenu menu = new GameObject("DebugMenu").AddComponent<DebugMenu>();
+		menu.Skin = new GUISkin();
+		menu.Skin.button.fontSize = 20;
+		menu.Skin.box.fontSize = 20;
+		GameObject top = new GameObject("DebugMenuTop");
+		top.transform.parent = menu.transform;
+		top.AddComponent<DebugMenuTop>();
+		foreach (Type page in new Type[] { typeof(DebugMenuAutoPlay), typeof(DebugMenuBall), typeof(DebugMenuFPS), typeof(DebugMenuInput),
+			typeof(DebugMenuSample), typeof(DebugMenuScore), typeof(DebugMenuSlot), typeof(DebugMenuStage), typeof(DebugMenuVibrate) }) {
+			GameObject go = new GameObject(page.Name);
+			go.transform.parent = top.transform;
+			go.AddComponent(page);
+		}
 	}
 
 	/// <summary>The "fps" scene: the frame-rate overlay object.</summary>

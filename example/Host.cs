@@ -70,9 +70,11 @@ public class Host
 			int hash = rest.LastIndexOf(" #");
 			if (hash > 0 && int.TryParse(rest.Substring(hash + 2), out index)) { rest = rest.Substring(0, hash); }
 			say("gui " + rest + ": " + (Engine.ClickGUI(rest, index) ? "done" : "not taken"));
+			Engine.Frame();
 			break;
 		case "type":
 			say("type " + rest + ": " + (Engine.TypeGUI(rest) ? "done" : "not taken"));
+			Engine.Frame();
 			break;
 		case "pause":
 			Engine.Broadcast("OnApplicationPause", w[1] == "on");
@@ -113,6 +115,7 @@ public class Host
 			dump(find(name), 0, sb);
 		} else {
 			foreach (GameObject go in Engine.Roots()) { dump(go, 0, sb); }
+			foreach (string control in Engine.GUITexts()) { sb.Append("GUI ").AppendLine(control); }
 		}
 		out_.Write(sb.ToString());
 	}
@@ -123,6 +126,8 @@ public class Host
 		sb.Append(' ', depth * 2).Append(go.name);
 		UILabel label = go.GetComponent<UILabel>();
 		if (label != null && label.enabled) { sb.Append(" label=\"").Append(label.text).Append('"'); }
+		GUIText text = go.GetComponent<GUIText>();
+		if (text != null) { sb.Append(" text=\"").Append(text.text).Append('"'); }
 		UISprite sprite = go.GetComponent<UISprite>();
 		if (sprite != null && sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName)) { sb.Append(" sprite=").Append(sprite.spriteName); }
 		UISlider slider = go.GetComponent<UISlider>();

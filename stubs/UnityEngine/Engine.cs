@@ -506,11 +506,18 @@ namespace UnityEngine
 				return dst;
 			}
 			if (t.IsClass && t != typeof(string) && t.IsSerializable) {
-				object dst = Activator.CreateInstance(t, true);
+				object dst = New(t);
 				foreach (FieldInfo f in SerializedFields(t)) { f.SetValue(dst, CopyValue(f.GetValue(v), map)); }
 				return dst;
 			}
 			return v;
+		}
+
+		/// <summary>A new instance as the engine's deserialiser makes one: with its field initialisers when it has a parameterless constructor.</summary>
+		internal static object New(Type t)
+		{
+			return t.IsValueType || t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+				? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
 		}
 
 		// ---- queries for the host and Resources ----

@@ -1,6 +1,6 @@
 // Stand-in for the engine's immediate-mode GUI (UnityEngine.GUILayout): nothing is drawn; each frame's
 // controls are recorded, a button returns true in the frame the host clicks the control with its
-// text, and a text field returns the text the host typed.
+// text, and a text field gets the text the host typed at its end.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -56,7 +56,7 @@ namespace UnityEngine
 		internal static string Field(string text)
 		{
 			if (s_Typed != null) {
-				text = s_Typed;
+				text += s_Typed;
 				s_Typed = null;
 				s_TypedTaken = true;
 			}

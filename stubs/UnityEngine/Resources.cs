@@ -141,7 +141,7 @@ namespace UnityEngine
 				foreach (JsonElement i in v.EnumerateArray()) { list.Add(Convert(i, t.GetGenericArguments()[0], root)); }
 				return list;
 			}
-			object obj = Activator.CreateInstance(t, true);
+			object obj = Engine.New(t);
 			SetFields(obj, v, root);
 			return obj;
 		}
