@@ -19,7 +19,17 @@ public static class BootScene
 		{ 550, "New record! Send it to the ranking." },
 		{ (int)MESSAGE.retire_01, "Retire and go back to the title?" },
 		{ (int)MESSAGE.retire_02, "The score of this game will not be kept." },
+		{ 700, "Defeat the bosses and break the wall!" },
+		{ 701, "Defeat the three admirals!" },
+		{ 702, "Defeat the last bosses!" },
+		{ 703, "The final battle!" },
+		{ 704, "The wall is broken! Shoot for the top!" },
+		{ 705, "A new boss appears!" },
+		{ 706, "Stage clear! Shoot for the top!" },
 	};
+
+	/// <summary>The game server stand-in's root; $ENV_SWITCH_URL, when set, names another env_switch address.</summary>
+	public static string serverUrl;
 
 	/// <summary>The boot scene: the singletons the scripts find or wait for, the fade, the UI root and the first part.</summary>
 	public static void build()
@@ -41,6 +51,7 @@ public static class BootScene
 			texts.MessageDatas.Add(new MessageResource.MessageData { ID = m.Key, Message = m.Value });
 		}
 		new GameObject("NetworkUtility").AddComponent<NetworkUtility>();
+		new GameObject("NetworkController").AddComponent<NetworkController>().envSwitchURL = Environment.GetEnvironmentVariable("ENV_SWITCH_URL") ?? serverUrl + "/appi/env_switch.php";
 
 		GameObject fade = new GameObject("Fade");
 		UITexture texture = new GameObject("Texture").AddComponent<UITexture>();

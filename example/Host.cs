@@ -12,12 +12,15 @@ using UnityEngine;
 public class Host
 {
 	readonly TextWriter out_;
+	readonly GameServer server_;
 
 	public Host(string dataFolder, TextWriter output)
 	{
-		out_ = output;
-		Engine.Out = output;
+		out_ = TextWriter.Synchronized(output);	// the server logs from its own thread
+		Engine.Out = out_;
 		Engine.DataPath = dataFolder;
+		server_ = new GameServer(out_);
+		BootScene.serverUrl = server_.Url;
 		Engine.RegisterScene("debug", BootScene.buildDebugScene);
 		Engine.RegisterScene("fps", BootScene.buildFpsScene);
 		Engine.BuildScene(BootScene.build);
@@ -26,6 +29,7 @@ public class Host
 	/// <summary>Ends the run: saved preferences are written.</summary>
 	public void Stop()
 	{
+		server_.Stop();
 		Engine.Shutdown();
 	}
 
@@ -81,6 +85,9 @@ public class Host
 			break;
 		case "dump":
 			dump(rest);
+			break;
+		case "server":
+			if (w[1] == "member") { server_.Member = w[2] == "on"; } else if (w[1] == "on") { server_.Start(); } else { server_.Stop(); }
 			break;
 		case "quit":
 			Engine.QuitRequested = true;

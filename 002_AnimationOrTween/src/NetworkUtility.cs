@@ -633,6 +633,7 @@ public class NetworkUtility : MonoBehaviour {
 	/// <summary>アプリケーションバージョンを取得を取得</summary>
 	public static string GetApplicationVersion()
 	{
+		if ( Application.platform != RuntimePlatform.Android ) { return Instance.m_ApplicationVersion; }
 		//実機
 		AndroidJavaClass player = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 		AndroidJavaObject j_activity = player.GetStatic<AndroidJavaObject>("currentActivity");

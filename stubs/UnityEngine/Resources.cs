@@ -32,6 +32,7 @@ namespace UnityEngine
 			if (type == typeof(Material)) { return new Material(name); }
 			if (typeof(Texture).IsAssignableFrom(type)) { return new Texture2D(8, 8) { name = name }; }
 			if (type == typeof(Shader)) { return Shader.Find(name); }
+			if (type == typeof(Object)) { return new Object { name = name }; }
 			return null;
 		}
 
@@ -148,10 +149,11 @@ namespace UnityEngine
 
 		static Object Reference(string s, Type t, GameObject root)
 		{
-			if (typeof(GameObject) != t && !typeof(Component).IsAssignableFrom(t)) { return Placeholder(t, s); }
+			// A plain Object field takes "@Path" for a resource, else names a blank placeholder.
+			if (typeof(GameObject) != t && !typeof(Component).IsAssignableFrom(t) && !(t == typeof(Object) && s.StartsWith("@"))) { return Placeholder(t, s); }
 			GameObject go = s.StartsWith("@") ? LoadTemplate(s.Substring(1)) : s == "" ? root : root.transform.Find(s) != null ? root.transform.Find(s).gameObject : null;
 			if (go == null) { throw new InvalidDataException("No object " + s + " for a " + t.Name + " in " + root.name); }
-			return t == typeof(GameObject) ? (Object)go : go.GetComponent(t);
+			return t == typeof(GameObject) || t == typeof(Object) ? (Object)go : go.GetComponent(t);
 		}
 	}
 }
