@@ -388,6 +388,10 @@ namespace UnityEngine
 				if (go != null) {
 					List<GameObject> tree = go.transform.Subtree();
 					go.transform.SetParentLocal(null);
+					// Every OnDisable of the tree runs before anything is destroyed, as in the engine.
+					foreach (GameObject g in tree) {
+						foreach (Component c in g.m_Components.ToArray()) { Disable(c); }
+					}
 					foreach (GameObject g in tree) {
 						foreach (Component c in g.m_Components.ToArray()) { Kill(c); }
 						g.m_Destroyed = true;
@@ -400,14 +404,17 @@ namespace UnityEngine
 				}
 			}
 		}
+		static void Disable(Component c)
+		{
+			if (c.m_Destroyed || !c.m_Enabled) { return; }
+			c.m_Enabled = false;
+			c.OnEngineEnable(false);
+			Call(c, "OnDisable", null);
+		}
 		static void Kill(Component c)
 		{
 			if (c.m_Destroyed) { return; }
-			if (c.m_Enabled) {
-				c.m_Enabled = false;
-				c.OnEngineEnable(false);
-				Call(c, "OnDisable", null);
-			}
+			Disable(c);
 			StopCoroutines(c.m_GameObject, c);
 			if (c.m_Awoken) { Call(c, "OnDestroy", null); }
 			c.m_Destroyed = true;
