@@ -46,6 +46,17 @@ public static class BootScene
 		sound.SEList = se.ToArray();
 
 		new GameObject("GlobalGameData").AddComponent<GlobalGameData>();
+		new GameObject("OptionSaveData").AddComponent<OptionSaveData>();
+
+		// A track per eBGM; the stage tracks have a restart sample (2 s), so they play on past their end.
+		List<BGMController.BGMInfo> tracks = new List<BGMController.BGMInfo>();
+		foreach (eBGM type in Enum.GetValues(typeof(eBGM))) {
+			if (type != eBGM.Invalid) {
+				tracks.Add(new BGMController.BGMInfo { BGMClip = AudioClip.Placeholder(type.ToString(), 10f), BGMVolume = 1f, BGMLoop = true, BGMSample = type == eBGM.BGM_01_title ? 0 : 2 * AudioClip.Frequency });
+			}
+		}
+		new GameObject("BGMController").AddComponent<BGMController>().m_BGMInfo = tracks.ToArray();
+
 		MessageResource texts = new GameObject("MessageResource").AddComponent<MessageResource>();
 		foreach (KeyValuePair<int, string> m in messages) {
 			texts.MessageDatas.Add(new MessageResource.MessageData { ID = m.Key, Message = m.Value });
@@ -59,14 +70,17 @@ public static class BootScene
 		texture.material = new Material(Shader.Find("Unlit/Transparent Colored"));
 		Camera fadeCamera = new GameObject("FadeCamera").AddComponent<Camera>();
 		fadeCamera.transform.parent = fade.transform;
+		fadeCamera.gameObject.AddComponent<AspectRatioController>().ScreenSize = new Vector2(640f, 960f);
 		set(fade.AddComponent<Fade>(), "bgCamera_", fadeCamera);
 
 		GameObject root = new GameObject("UI Root");
 		root.AddComponent<UIRoot>();
+		root.AddComponent<NGUIUtilScalableUIRoot>();
 		GameObject camera = new GameObject("Camera");
 		camera.transform.parent = root.transform;
 		camera.AddComponent<Camera>();
 		camera.AddComponent<UICamera>();
+		camera.AddComponent<AspectRatioController2>();
 		GameObject anchor = new GameObject("Anchor");
 		anchor.transform.parent = camera.transform;
 		anchor.AddComponent<UIAnchor>();

@@ -146,7 +146,7 @@ public class Host
 		Rigidbody body = go.rigidbody;
 		if (body != null) { sb.Append(" position=").Append(go.transform.position).Append(" velocity=").Append(body.velocity); }
 		foreach (AudioSource source in go.GetComponents<AudioSource>()) {
-			if (source.isPlaying) { sb.Append(" playing=").Append(source.clip.name).Append(" volume=").Append(source.volume.ToString("0.00", CultureInfo.InvariantCulture)); }
+			if (source.isPlaying) { sb.Append(" playing=").Append(source.clip != null ? source.clip.name : "one-shot").Append(" volume=").Append(source.volume.ToString("0.00", CultureInfo.InvariantCulture)); }
 		}
 		sb.AppendLine();
 		foreach (Transform child in go.transform) { dump(child.gameObject, depth + 1, sb); }

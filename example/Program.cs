@@ -2,8 +2,8 @@ using System;
 using System.IO;
 
 /// <summary>
-/// Starts the game headless: example [--data DIR] [COMMAND ...]. Each argument is one command;
-/// with none, commands are read from standard input, one a line.
+/// Starts the game headless: example [--data DIR] [--screen WxH] [COMMAND ...]. Each argument is one
+/// command; with none, commands are read from standard input, one a line.
 /// </summary>
 public static class Program
 {
@@ -14,6 +14,11 @@ public static class Program
 		if (args.Length > 1 && args[0] == "--data") {
 			data = args[1];
 			first = 2;
+		}
+		if (args.Length > first + 1 && args[first] == "--screen") {
+			string[] size = args[first + 1].Split('x');
+			UnityEngine.Screen.SetResolution(int.Parse(size[0]), int.Parse(size[1]), false);
+			first += 2;
 		}
 		Host host = new Host(data, Console.Out);
 		if (args.Length > first) {

@@ -164,9 +164,6 @@ public class BGMController : MonoBehaviour
 					// clip length. With 441000 samples, offset 88200 and position 400000, it lands
 					// on 47200.
 					bs.timeSamples = (bs.timeSamples + bi.BGMSample) % bi.BGMClip.samples;
-					// A zero fade drops any fade in progress and sets the unscaled volume; the
-					// option volume is applied on a later frame.
-					PlayBGM(i, delay, 0f);
 					continue;
 				}
 			}

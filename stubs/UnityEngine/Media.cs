@@ -200,6 +200,7 @@ namespace UnityEngine
 	{
 		float m_Volume = 1f, m_OneShotLeft;
 		bool m_Playing, m_Paused, m_Started;
+		readonly List<Action> m_Starts = new List<Action>();
 		public AudioClip clip { get; set; }
 		public bool loop { get; set; }
 		public bool playOnAwake { get; set; } = true;
@@ -209,16 +210,25 @@ namespace UnityEngine
 		public bool isPlaying { get { return m_Playing && !m_Paused || m_OneShotLeft > 0; } }
 
 		void Say(string what, AudioClip c) { Engine.Write(string.Format("[Sound] {0} {1} (volume {2:0.00})", what, c != null ? c.name : "(no clip)", m_Volume)); }
+		/// <summary>A play or one-shot is written once the frame's scripts are done, with the volume they set meanwhile: the volume it is heard at.</summary>
+		void SayStarts()
+		{
+			Action[] starts = m_Starts.ToArray();
+			m_Starts.Clear();
+			foreach (Action say in starts) { say(); }
+		}
 		public void Play()
 		{
 			if (!m_Paused) { time = 0; }
 			m_Playing = clip != null;
 			m_Paused = false;
-			Say("play", clip);
+			AudioClip c = clip;
+			m_Starts.Add(() => Say("play", c));
 		}
 		public void Play(ulong delay) { Play(); }
 		public void Stop()
 		{
+			SayStarts();
 			if (m_Playing || m_Paused) { Say("stop", clip); }
 			m_Playing = m_Paused = false;
 			m_OneShotLeft = 0;
@@ -226,12 +236,13 @@ namespace UnityEngine
 		}
 		public void Pause()
 		{
+			SayStarts();
 			if (m_Playing && !m_Paused) { Say("pause", clip); }
 			m_Paused = m_Playing;
 		}
 		public void PlayOneShot(AudioClip clip)
 		{
-			Say("one-shot", clip);
+			m_Starts.Add(() => Say("one-shot", clip));
 			if (clip != null) { m_OneShotLeft = Math.Max(m_OneShotLeft, clip.length); }
 		}
 		internal override void OnEngineEnable(bool enabled)
@@ -243,6 +254,7 @@ namespace UnityEngine
 		}
 		internal override void EngineUpdate()
 		{
+			SayStarts();
 			m_OneShotLeft -= Time.deltaTime;
 			if (!m_Playing || m_Paused || clip == null) { return; }
 			time += Time.deltaTime;

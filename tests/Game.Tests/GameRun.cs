@@ -16,11 +16,15 @@ public sealed class GameRun : IDisposable
 	readonly AssemblyLoadContext context;
 	public readonly string Data;
 
-	/// <summary>Starts the game with a data folder (a new empty one when none is given).</summary>
-	public GameRun(string data = null)
+	/// <summary>Starts the game with a data folder (a new empty one when none is given) and a screen "WxH" (640x960 when none is given).</summary>
+	public GameRun(string data = null, string screen = null)
 	{
 		Data = data ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 		context = new Isolated();
+		if (screen != null) {
+			string[] size = screen.Split('x');
+			context.LoadFromAssemblyName(new AssemblyName("UnityEngine")).GetType("UnityEngine.Screen").GetMethod("SetResolution").Invoke(null, new object[] { int.Parse(size[0]), int.Parse(size[1]), false });
+		}
 		Type type = context.LoadFromAssemblyPath(Path.Combine(dir, "example.dll")).GetType("Host");
 		host = Activator.CreateInstance(type, Data, output);
 		run = type.GetMethod("Run");
