@@ -304,10 +304,8 @@ public class PinballUtility : MonoBehaviour
             }
         }
 
-        // True only when exactly one ball has fallen this call; if two drop below the line at
-        // once, the result is false. With bInvisible set they are still hidden, so a later call
-        // will not see them.
-        if (ball_num == 1) {
+        // True when a ball has fallen this call; with two at once, the last one found is passed back.
+        if (ball_num > 0) {
             transBall = overBall;
             ret = true;
         }

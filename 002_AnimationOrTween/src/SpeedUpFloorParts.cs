@@ -73,6 +73,7 @@ public class SpeedUpFloorParts : ObjectBase {
 	public void LightUp () 
 	{
 		//スコアエフェクトを出す
+		PinballParameter.Instance.addScore(objectData_.ScoreData.Score);
 		ScoreEffect.Instance.GetMiniScore(gameObject, objectData_.ScoreData.Score, false);
 		SoundPlayer.Instance.playSEDefault(eSE.SE_007_, eSEAudio.OneShot1);
 

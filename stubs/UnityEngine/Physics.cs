@@ -1,5 +1,6 @@
 // Stand-in for the engine's physics (UnityEngine). There is no simulation: bodies keep their values
-// and move by their velocity (and gravity) each fixed step; contacts come from the host program.
+// and move by their velocity (and gravity) each fixed step; contacts come from the host program, and
+// a body does not move into what it touches.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -95,7 +96,7 @@ namespace UnityEngine
 	public static class Physics
 	{
 		public static Vector3 gravity { get; set; } = new Vector3(0, -9.81f, 0);
-		static readonly List<GameObject[]> s_Enter = new List<GameObject[]>(), s_Exit = new List<GameObject[]>(), s_Triggers = new List<GameObject[]>();
+		static readonly List<GameObject[]> s_Enter = new List<GameObject[]>(), s_Held = new List<GameObject[]>(), s_Triggers = new List<GameObject[]>();
 
 		/// <summary>Nothing is hit: there is no collision geometry.</summary>
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask)
@@ -107,7 +108,7 @@ namespace UnityEngine
 		// Whether the engine would report a contact for this object: active, and its collider on.
 		static bool Touchable(GameObject go) { return go && go.active && (go.collider == null || go.collider.enabled); }
 
-		/// <summary>Queues a contact between a and b for the next fixed step (exit one step later).</summary>
+		/// <summary>Queues a contact between a and b for the next fixed step; it lasts while one presses into the other.</summary>
 		internal static bool Collide(GameObject a, GameObject b, bool trigger)
 		{
 			if (!Touchable(a) || !Touchable(b)) { return false; }
@@ -115,9 +116,27 @@ namespace UnityEngine
 			return true;
 		}
 
+		// Whether self keeps its contact with other: a moving body while it presses into other, coming to rest
+		// there (the solver's contact, with friction); a kinematic (paused) one while other does not move either.
+		static bool Hold(GameObject self, GameObject other)
+		{
+			Rigidbody body = self.rigidbody;
+			if (body == null || body.isKinematic) { return body != null && (other.rigidbody == null || other.rigidbody.isKinematic); }
+			Vector3 fall = body.useGravity ? gravity * Time.fixedDeltaTime : Vector3.zero;
+			if (Vector3.Dot(body.velocity + fall, self.transform.position - other.transform.position) >= 0) { return false; }
+			body.velocity = -fall;
+			return true;
+		}
+
 		internal static void Step()
 		{
 			float dt = Time.fixedDeltaTime;
+			// A contact stays (OnCollisionStay) while a body rests on the other, and ends (OnCollisionExit) once they part.
+			foreach (GameObject[] p in s_Held.ToArray()) {
+				bool stay = Touchable(p[0]) && Touchable(p[1]) && (Hold(p[0], p[1]) | Hold(p[1], p[0]));
+				if (!stay) { s_Held.Remove(p); }
+				Contact(p, stay ? "OnCollisionStay" : "OnCollisionExit");
+			}
 			foreach (Component c in Engine.LiveComponents()) {
 				Rigidbody body = c as Rigidbody;
 				if (body != null && body.IsLive && !body.isKinematic) {
@@ -125,18 +144,19 @@ namespace UnityEngine
 					body.position += body.velocity * dt;
 				}
 			}
-			List<GameObject[]> exit = new List<GameObject[]>(s_Exit), enter = new List<GameObject[]>(s_Enter), triggers = new List<GameObject[]>(s_Triggers);
-			s_Exit.Clear();
+			List<GameObject[]> enter = new List<GameObject[]>(s_Enter), triggers = new List<GameObject[]>(s_Triggers);
 			s_Enter.Clear();
 			s_Triggers.Clear();
-			foreach (GameObject[] p in exit) { Contact(p, "OnCollisionExit"); }
 			foreach (GameObject[] p in enter) {
 				Contact(p, "OnCollisionEnter");
-				s_Exit.Add(p);
+				s_Held.Add(p);
 			}
+			// An overlap's first step: OnTriggerEnter, then OnTriggerStay.
 			foreach (GameObject[] p in triggers) {
-				if (p[1].collider != null) { p[0].SendMessage("OnTriggerEnter", p[1].collider, SendMessageOptions.DontRequireReceiver); }
-				if (p[0].collider != null) { p[1].SendMessage("OnTriggerEnter", p[0].collider, SendMessageOptions.DontRequireReceiver); }
+				foreach (string message in new string[] { "OnTriggerEnter", "OnTriggerStay" }) {
+					if (p[1].collider != null) { p[0].SendMessage(message, p[1].collider, SendMessageOptions.DontRequireReceiver); }
+					if (p[0].collider != null) { p[1].SendMessage(message, p[0].collider, SendMessageOptions.DontRequireReceiver); }
+				}
 			}
 		}
 
