@@ -7,7 +7,7 @@ public class PlayTests
 	static dynamic Data(GameRun run) { return run.Type("DataTable").Instance; }
 
 	/// <summary>Launches the ball as a player does (on the Rack, a touch held half a second and released); then it leaves the lane.</summary>
-	static string Launch(GameRun run)
+	internal static string Launch(GameRun run)
 	{
 		return run.Run("collide Ball_Luffy_0 Rack", "touch 500 300", "frames 30", "release", "frames 20", "move Ball_Luffy_0 0 0 -0.5", "frames 2");
 	}
