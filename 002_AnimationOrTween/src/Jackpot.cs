@@ -1221,8 +1221,8 @@ public class Jackpot : MonoBehaviour
 		// 回転を開始
 		for (int i = 0; i < 3; ++i)
 		{
-            // All three hole reels stop on the same face. The pattern must be a slot 2 table key.
-            float target_angle_x = SlotReelPattern2[pattern];
+            // All three hole reels stop on the won face; a miss stops them on three different faces.
+            float target_angle_x = SlotReelPattern2[pattern == DataTable.eSlotPattern.Invalid ? DataTable.eSlotPattern.Pattern01_Num + i : pattern];
             Vector3 target = new Vector3(target_angle_x, 0f, 0f);
             StartCoroutine(reel(ReelHoleObj[i], target, target_angle_x));
 		}

@@ -51,6 +51,7 @@ public class SlotTimer : ObjectBase {
 	/// Entries hold an eTimer index or -1 for empty.
 	/// </summary>
 	private int[]	timerDisp_	= new int[2];
+	private Ball	aceBall_;	// the ball the Ace effect enlarged
 
 	bool bPause_;
 	private int pauseCnt_;
@@ -442,6 +443,7 @@ public class SlotTimer : ObjectBase {
 			}
 
 			EffectStart(ball.gameObject);
+			aceBall_	= ball;
 			// The hole's current ball is cleared after enlarging it. If no hole or ball is found,
 			// the panel still slides in but the pin slot is left as it was.
 			hole.resetCurrentBall();
@@ -453,7 +455,7 @@ public class SlotTimer : ObjectBase {
 
 	private void stopAceEffect(){
 		Debug.LogWarning ("Slot Timer->stopAceEffect");
-		Ball	ball	= PinballResource.Instance.getBall(eBall.Ace);
+		Ball	ball	= aceBall_;
 		ballSizeEffectStop(ball.gameObject);
 			
 		// ピン表示解除

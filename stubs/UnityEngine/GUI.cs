@@ -48,7 +48,7 @@ namespace UnityEngine
 		internal static bool Control(string kind, string text)
 		{
 			s_Texts.Add(kind + " " + text);
-			if (s_Click == null || text != s_Click || s_ClickIndex-- != 0) { return false; }
+			if (s_Click == null || text.Trim() != s_Click || s_ClickIndex-- != 0) { return false; }
 			s_Click = null;
 			s_Clicked = true;
 			return true;

@@ -37,4 +37,7 @@ public class UIRoot : MonoBehaviour
 	public int manualHeight = 960;
 	public int minimumHeight = 320;
 	public int maximumHeight = 1920;
+
+	// As NGUI's: one pixel of the height is 2 / height world units, so a Translate in world units moves a widget on screen.
+	void Update() { transform.localScale = Vector3.one * (2f / manualHeight); }
 }
