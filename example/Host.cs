@@ -36,6 +36,16 @@ public class Host
 	/// <summary>Carries out one command; false once the game has quit.</summary>
 	public bool Run(string line)
 	{
+		try {
+			return command(line);
+		} catch (ArgumentException e) {
+			say(e.Message);
+			return !Engine.QuitRequested;
+		}
+	}
+
+	bool command(string line)
+	{
 		string[] w = line.Trim().Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 		if (w.Length == 0) { return !Engine.QuitRequested; }
 		string rest = line.Trim().Substring(w[0].Length).Trim();
