@@ -52,26 +52,20 @@ public class SceneTests
 		}
 	}
 
-	// Billboard (for a stage view): it turns about its x axis to face the stage camera in its first
-	// frame, and again only when it comes into view.
+	// J35, Billboard (on the small enemies' sprite views, following): in the stage they turn about their x axis
+	// to face the stage camera.
 	[Fact]
-	public void BillboardTurnsToTheStageCamera()
+	public void EnemiesTurnToTheStageCamera()
 	{
 		using (GameRun run = new GameRun()) {
-			run.Run("frames 2");
-			make(run, "StageCamera", "UnityEngine.Camera");
-			make(run, "PinballResource", "PinballResource");
-			dynamic board = make(run, "Board", "Billboard").transform;
-			run.Run("move StageCamera 0 0 -20", "move Board 3 5 0", "frames 1");
-			Assert.Equal(0, (float)board.forward.x, 3);
-			Assert.Equal(5 / Math.Sqrt(425), (float)board.forward.y, 3);
-			Assert.Equal(20 / Math.Sqrt(425), (float)board.forward.z, 3);
-
-			run.Run("move Board 3 -5 0", "frames 1");
-			Assert.Equal(5 / Math.Sqrt(425), (float)board.forward.y, 3);
-			board.SendMessage("OnBecameVisible");
-			run.Run("frames 1");
-			Assert.Equal(-5 / Math.Sqrt(425), (float)board.forward.y, 3);
+			StageBoot.Play(run);
+			dynamic objects = run.Type("UnityEngine.GameObject");
+			dynamic zombie = objects.Find("spr_Zombie").transform;
+			dynamic from = zombie.position - objects.Find("StageCamera").transform.position;
+			double length = Math.Sqrt(from.y * from.y + from.z * from.z);
+			Assert.Equal(0, (float)zombie.forward.x, 3);
+			Assert.Equal(from.y / length, (float)zombie.forward.y, 3);
+			Assert.Equal(from.z / length, (float)zombie.forward.z, 3);
 		}
 	}
 }
