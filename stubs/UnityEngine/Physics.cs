@@ -58,7 +58,6 @@ namespace UnityEngine
 		public Collider collider { get { return gameObject.collider; } }
 		public Rigidbody rigidbody { get { return gameObject.rigidbody; } }
 		public ContactPoint[] contacts { get; internal set; }
-		public Vector3 relativeVelocity { get; internal set; }
 	}
 
 	public struct JointSpring
@@ -166,10 +165,8 @@ namespace UnityEngine
 				GameObject self = pair[i], other = pair[1 - i];
 				if (!self || !other) { continue; }
 				Vector3 a = self.transform.position, b = other.transform.position;
-				Vector3 va = self.rigidbody != null ? self.rigidbody.velocity : Vector3.zero;
-				Vector3 vb = other.rigidbody != null ? other.rigidbody.velocity : Vector3.zero;
 				ContactPoint point = new ContactPoint { point = (a + b) * 0.5f, normal = (a - b).normalized };
-				Collision collision = new Collision { gameObject = other, contacts = new ContactPoint[] { point }, relativeVelocity = vb - va };
+				Collision collision = new Collision { gameObject = other, contacts = new ContactPoint[] { point } };
 				self.SendMessage(message, collision, SendMessageOptions.DontRequireReceiver);
 			}
 		}
