@@ -76,12 +76,23 @@ public class DebugMenuTests
 		}
 	}
 
-	// J33, Stage: a jump to stage 2, a ball more, lives.
+	// J33, Stage: the invincible ball, the ball's power and pause, the bosses' HP, a jump to stage 2,
+	// a ball more, lives.
 	[Fact]
 	public void StagePageRows()
 	{
 		using (GameRun run = new GameRun()) {
 			page(run, "Stage");
+			Assert.Contains("Ball_Luffy_0 position=(3.0,", run.Run("gui MUTEKI : FALSE") + StageBoot.Until(run, "dump Ball_Luffy_0", "position=(3.0,"));
+			run.Run("gui MUTEKI : TRUE", "move Ball_Luffy_0 0 14 -0.5");
+			dynamic ball = run.Type("UnityEngine.GameObject").Find("Ball_Luffy_0").GetComponent(run.TypeOf("Ball"));
+			dynamic v = ball.rigidbody.velocity;
+			run.Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "push Ball_Luffy_0 {0} {1} {2}", -v.x, -v.y, -v.z));
+			run.Run("gui > #4", "gui BallPower : 11", "gui BossHP : 1", "frames 30");
+			Assert.Equal(11, (int)ball.getAtkPower());
+			Assert.Equal(1, (int)run.Type("UnityEngine.GameObject").Find("spr_Moria").GetComponent(run.TypeOf("EnemyBase")).getHP());
+			Assert.Contains("BallPause : 1", run.Run("gui > #7", "dump"));
+			Assert.Contains("BallPause : 0", run.Run("gui < #7", "dump"));
 			Assert.Contains("PhaseStage2 Setup", run.Run("gui Transition : 1") + StageBoot.Until(run, "frames 0", "PhaseStage2 Setup"));
 			Assert.Contains("Ball_Luffy_1 position", run.Run("gui BallIncrease", "frames 30", "dump Ball_Luffy_1"));
 			Assert.Contains("retries=4", run.Run("gui > #2", "dump StagePart"));
