@@ -40,6 +40,7 @@ public class SoundMenu : MonoBehaviour {
 	/// </summary>
 	public void updateBGMVolume(){
 		SoundPlayer.Instance.setUserVolMax(eAudio.BGM, bgmSlider_.sliderValue);
+		SoundPlayer.Instance.setVolume(eAudio.BGM, bgmSlider_.sliderValue);
 		GlobalGameData.SaveOptionSoundVolume(bgmSlider_.sliderValue, seSlider_.sliderValue);
 	}
 

@@ -55,7 +55,10 @@ public class TitleTests
 		using (GameRun run = new GameRun()) {
 			data = run.Data;
 			ToTitle(run);
-			run.Run("click Button03_option", "frames 60", "slide BGM_Slider 0.3", "slide SE_Slider 0.6", "click TutoCheckbox");
+			run.Run("click Button03_option", "frames 60", "slide BGM_Slider 0.3");
+			Assert.Contains("playing=BGM_01_title volume=0.80", run.Run("slide BGM_Slider 0.8", "dump SoundPlayer"));
+			run.Run("slide BGM_Slider 0.3", "slide SE_Slider 0.6", "click TutoCheckbox");
+			Assert.Contains("playing=BGM_01_title volume=0.30", run.Run("dump SoundPlayer"));
 			Assert.Equal(0.3f, (float)run.Type("SoundPlayer").Instance.getUserVolMax(run.Enum("eAudio", "BGM")));
 			Assert.Equal(0.6f, (float)run.Type("SoundPlayer").Instance.getUserVolMax(run.Enum("eAudio", "SE")));
 			string option = run.Run("click Button_Back", "frames 60", "click Button03_option", "frames 60", "dump Panel_Option");
