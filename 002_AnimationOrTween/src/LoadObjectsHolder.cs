@@ -68,7 +68,7 @@ public class LoadObjectsHolder : MonoBehaviour {
         }
 		
         // ホルダーで登録したオブジェクトにボタンがあった場合、自動的にホルダーに通知してくれるように対応する
-        UIButton[] buttons = this.gameObject.GetComponentsInChildren<UIButton>();
+        UIButton[] buttons = this.gameObject.GetComponentsInChildren<UIButton>(true);
         foreach (UIButton btn in buttons)
         {
             UIButtonMessage btnMessage = btn.gameObject.GetComponent<UIButtonMessage>();

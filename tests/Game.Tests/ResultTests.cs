@@ -26,7 +26,7 @@ public class ResultTests
 		return digits;
 	}
 
-	// J29, J30: the score counts up after the slide-in and a tap skips to its end; a new record shows
+	// J29, J30: the score counts up after the slide-in, its buttons wait, and a tap skips to its end; a new record shows
 	// its badge and is saved (ranking, best score, trophies); a member sends it: communicating, the OK
 	// window, and OK returns to the result with the sent text; with the server down, the error window.
 	[Fact]
@@ -37,6 +37,7 @@ public class ResultTests
 			string counting = run.Run("frames 60", "dump Panel_GameOver2");
 			Assert.NotEqual("0001234567", Digits(counting, "score"));
 			Assert.Contains("Newrecord sprite", counting);
+			Assert.Contains("Button_toTitle: not taken\n> click Button_sendscore: not taken", run.Run("click Button_toTitle", "click Button_sendscore"));
 			string skipped = run.Run("touch 320 480", "release", "frames 2", "dump Panel_GameOver2");
 			Assert.Equal("0001234567", Digits(skipped, "score"));
 			Assert.Equal("0001234567", Digits(skipped, "Highscore"));
