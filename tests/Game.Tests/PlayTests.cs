@@ -253,7 +253,7 @@ public class PlayTests
 
 	// J24: stage 1's boss chain beaten and the ball over the line, stage 2; its admirals beaten, stage 3;
 	// its three bosses beaten, the final route: stage 1 again with the last music, Ace's ball and the
-	// last boss, which takes hits.
+	// last boss, which walks in from above and is knocked back a step by a hit.
 	[Fact]
 	public void StageClearsLeadThroughTheStagesToTheFinalRoute()
 	{
@@ -271,10 +271,15 @@ public class PlayTests
 			Hit(run, "spr_Sengoku2", 15);
 			string log = StageBoot.Until(run, "frames 0", "PhaseStage1 Setup");
 			Assert.Contains("[Sound] play BGM_03_stage_last", log);
+			run.Run("frames 10");
+			Assert.True(Find(run, "spr_Akainu2").transform.position.y > 10);
 			StageBoot.Until(run, "frames 0", "Finish Auto Event Panel_Infobar");
 			Assert.Contains("Ball_Ace_5 position", run.Run("dump Ball_Ace_5"));
+			Assert.Equal(2, (float)Find(run, "spr_Akainu2").transform.position.y, 3);
 			Hit(run, "spr_Akainu2", 1, "Ball_Ace_5");
-			Assert.Contains("HP slider=0.88", run.Run("dump Panel_HPgauge_8"));
+			Assert.InRange((float)Find(run, "spr_Akainu2").transform.position.y, 2.01f, 2.5f);
+			Assert.Contains("HP slider=0.88", run.Run("dump Panel_HPgauge_8", "frames 60"));
+			Assert.Equal(3, (float)Find(run, "spr_Akainu2").transform.position.y, 3);
 		}
 	}
 
