@@ -101,7 +101,7 @@ public class PlayTests
 	}
 
 	// J21: the bumper, the speed-up floor, the switch lamps (both lit: the lamp bonus) and the spring
-	// (its bonus once it has shot the ball) each add their data's score with a popup of it; the
+	// (its bonus once it has shot the ball up the table) each add their data's score with a popup of it; the
 	// ten-digit display shows the sum; the new-record label shows once the best score is passed.
 	[Fact]
 	public void ObjectsAddTheirScoreWithPopupsTheDisplayAndTheNewRecord()
@@ -121,6 +121,7 @@ public class PlayTests
 			run.Run("collide Ball_Luffy_0 Spring01", "frames 30");
 			Assert.Contains("score=1400 ", Score(run));
 			Assert.Contains("num_0001000 sprite=damage_number_001", run.Run("frames 40", "dump num_0001000"));
+			Assert.True(Find(run, "Ball_Luffy_0").rigidbody.velocity.y > 10);
 			string display = run.Run("frames 40", "dump Score_NUM");
 			Assert.Contains("score=2400 ", Score(run));
 			Assert.Contains("num06 sprite=score_number_000\n  num07 sprite=score_number_002\n  num08 sprite=score_number_004\n  num09 sprite=score_number_000", display);
