@@ -97,14 +97,14 @@ public class StageTests
 		}
 	}
 
-	// J18: the back key asks to quit: cancel closes the dialog and play goes on; OK goes to the title.
+	// J18: the back key asks to quit, saying the score is not kept: cancel closes the dialog and play goes on; OK goes to the title.
 	[Fact]
 	public void BackKeyAsksToQuit()
 	{
 		using (GameRun run = new GameRun()) {
 			StageBoot.Play(run);
 			run.Run("key Escape", "frames 30");
-			Assert.Contains("Dialog\n    Button_ok\n    Button_cancel", run.Run("dump Panel_close_APP_ingame"));
+			Assert.Contains("Dialog\n    Label01 label=\"Go back to the title?\"\n    Label02 label=\"The score of this game will not be kept.\"\n    Button_ok\n    Button_cancel", run.Run("dump Panel_close_APP_ingame"));
 			Assert.Equal(Ball(run), Ball(run, "frames 30"));
 			run.Run("click Button_cancel", "frames 30");
 			Assert.DoesNotContain("Button_cancel", run.Run("dump Anchor"));
