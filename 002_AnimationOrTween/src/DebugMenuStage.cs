@@ -122,9 +122,9 @@ public class DebugMenuStage : DebugMenuBase
 		cursor = (int)size_;
 		// cursor is reused as the size index; the new size applies only on a center press.
 		varyInt( (int)eItem.BallSize, ref cursor, 1, 0, (int)Ball.eSize.Max - 1 );
+		size_ = (Ball.eSize)cursor;
 		if( isPressCenterButton( (int)eItem.BallSize ) )
 		{
-			size_ = (Ball.eSize)cursor;
 			Ball activeBall = PinballUtility.Instance.getActiveBall();
 			// Sizes other than M go through expandSetup first.
 			if( size_ == Ball.eSize.M )

@@ -76,7 +76,7 @@ public class DebugMenuTests
 		}
 	}
 
-	// J33, Stage: the invincible ball, the ball's power and pause, the bosses' HP, a jump to stage 2,
+	// J33, Stage: the invincible ball, the ball's power, pause and size, the bosses' HP, a jump to stage 2,
 	// a ball more, lives.
 	[Fact]
 	public void StagePageRows()
@@ -93,6 +93,11 @@ public class DebugMenuTests
 			Assert.Equal(1, (int)run.Type("UnityEngine.GameObject").Find("spr_Moria").GetComponent(run.TypeOf("EnemyBase")).getHP());
 			Assert.Contains("BallPause : 1", run.Run("gui > #7", "dump"));
 			Assert.Contains("BallPause : 0", run.Run("gui < #7", "dump"));
+			Assert.Contains("BallSize : L", run.Run("gui < #5", "dump"));
+			Assert.Contains("SET Seize : L", run.Run("gui BallSize : L") + StageBoot.Until(run, "frames 0", "SET Seize"));
+			Assert.Equal(2f, (float)ball.transform.localScale.x);
+			Assert.Contains("SET Seize : M", run.Run("gui > #5", "gui BallSize : M"));
+			Assert.Equal(1f, (float)ball.transform.localScale.x);
 			Assert.Contains("PhaseStage2 Setup", run.Run("gui Transition : 1") + StageBoot.Until(run, "frames 0", "PhaseStage2 Setup"));
 			Assert.Contains("Ball_Luffy_1 position", run.Run("gui BallIncrease", "frames 30", "dump Ball_Luffy_1"));
 			Assert.Contains("retries=4", run.Run("gui > #2", "dump StagePart"));
