@@ -318,10 +318,7 @@ public class Utility {
 
 	public static void	vibrate()
 	{
-		// The saved flag is reloaded on every call, overwriting any value set through
-		// enableVibrate.
-		enableVibrate = GlobalGameData.LoadVibrationFlag();
-		if(enableVibrate){
+		if(enableVibrate && GlobalGameData.LoadVibrationFlag()){
 		    Handheld.Vibrate() ;
 		}
 	}

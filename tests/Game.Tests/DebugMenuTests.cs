@@ -25,7 +25,7 @@ public class DebugMenuTests
 	}
 
 	// J33: the pages that need no stage: FPS loads and unloads its overlay, Input moves the
-	// counter, Sample's rows and text field, Vibrate toggles and vibrates.
+	// counter, Sample's rows and text field, Vibrate vibrates only while its switch is on.
 	[Fact]
 	public void PagesDoWhatTheirRowsSay()
 	{
@@ -46,7 +46,10 @@ public class DebugMenuTests
 
 			run.Run("gui Return", "gui Vibrate");
 			Assert.Contains("[Vibrate]", run.Run("gui Vibrate"));
-			Assert.Contains("Enable : False", run.Run("gui Enable : True", "dump"));
+			string off = run.Run("gui Enable : True", "gui Vibrate", "dump");
+			Assert.DoesNotContain("[Vibrate]", off);
+			Assert.Contains("Enable : False", off);
+			Assert.Contains("[Vibrate]", run.Run("gui Enable : False", "gui Vibrate"));
 		}
 	}
 
