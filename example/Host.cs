@@ -129,18 +129,22 @@ public class Host
 	{
 		StringBuilder sb = new StringBuilder();
 		if (name != "") {
-			dump(find(name), 0, sb);
+			dump(find(name), 0, sb, "");
 		} else {
-			foreach (GameObject go in Engine.Roots()) { dump(go, 0, sb); }
+			foreach (GameObject go in Engine.Roots()) { dump(go, 0, sb, ""); }
 			foreach (string control in Engine.GUITexts()) { sb.Append("GUI ").AppendLine(control); }
 		}
 		out_.Write(sb.ToString());
 	}
 
-	static void dump(GameObject go, int depth, StringBuilder sb)
+	/// <summary>An active child of an inactive object runs and is seen: it is printed under its inactive parents' names.</summary>
+	static void dump(GameObject go, int depth, StringBuilder sb, string parents)
 	{
-		if (!go.active) { return; }
-		sb.Append(' ', depth * 2).Append(go.name);
+		if (!go.active) {
+			foreach (Transform child in go.transform) { dump(child.gameObject, depth, sb, parents + go.name + "/"); }
+			return;
+		}
+		sb.Append(' ', depth * 2).Append(parents).Append(go.name);
 		UILabel label = go.GetComponent<UILabel>();
 		if (label != null && label.enabled) { sb.Append(" label=\"").Append(label.text).Append('"'); }
 		GUIText text = go.GetComponent<GUIText>();
@@ -155,10 +159,16 @@ public class Host
 		if (param != null) { sb.Append(" score=").Append(param.getScore()).Append(" retries=").Append(param.getRetryNum()); }
 		Rigidbody body = go.rigidbody;
 		if (body != null) { sb.Append(" position=").Append(go.transform.position).Append(" velocity=").Append(body.velocity); }
+		if (go.camera != null) { sb.Append(" rect=").Append(go.camera.rect); }
+		UIRoot root = go.GetComponent<UIRoot>();
+		if (root != null) { sb.Append(" height=").Append(root.manualHeight); }
+		HingeJoint hinge = go.GetComponent<HingeJoint>();
+		if (hinge != null) { sb.Append(" target=").Append(hinge.spring.targetPosition.ToString("0.0", CultureInfo.InvariantCulture)); }
+		if (go.transform.localEulerAngles != Vector3.zero) { sb.Append(" rotation=").Append(go.transform.localEulerAngles); }
 		foreach (AudioSource source in go.GetComponents<AudioSource>()) {
 			if (source.isPlaying) { sb.Append(" playing=").Append(source.clip != null ? source.clip.name : "one-shot").Append(" volume=").Append(source.volume.ToString("0.00", CultureInfo.InvariantCulture)); }
 		}
 		sb.AppendLine();
-		foreach (Transform child in go.transform) { dump(child.gameObject, depth + 1, sb); }
+		foreach (Transform child in go.transform) { dump(child.gameObject, depth + 1, sb, ""); }
 	}
 }
