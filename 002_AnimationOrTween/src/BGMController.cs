@@ -160,10 +160,8 @@ public class BGMController : MonoBehaviour
 				else if(bs.isPlaying && bs.time > bi.BGMClip.length - 1 && bi.BGMSample != 0 && bs.loop == false && bi.BGMLoop)
 				{
 					const int delay = 0;
-					// Within the final second, jump ahead by the restart offset, wrapped to the
-					// clip length. With 441000 samples, offset 88200 and position 400000, it lands
-					// on 47200.
-					bs.timeSamples = (bs.timeSamples + bi.BGMSample) % bi.BGMClip.samples;
+					// Within the final second, go back to the restart sample.
+					bs.timeSamples = bi.BGMSample;
 					continue;
 				}
 			}

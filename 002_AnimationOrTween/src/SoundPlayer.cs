@@ -272,12 +272,11 @@ public class SoundPlayer : MonoBehaviour {
 
 		// 初期音量を決める
 
-		for( int i = 0 ; i < 2 ; i++ )
+		for( int i = 0 ; i < SEAudios_.Length ; i++ )
 
 		{
 
-			// Only the first two of the four SE channels get userVolMax 1 here; channels 2 and 3
-			// keep the struct default of 0 until setUserVolMax is called.
+			// Every SE channel starts at userVolMax 1.
 			SEAudios_[i].config.userVolMax = 1f ;
 
 			SEAudios_[i].config.source.volume = 1f ;
@@ -534,15 +533,14 @@ public class SoundPlayer : MonoBehaviour {
 
 		{
 
-			// Only warns; the dictionary lookup below throws if the type was never passed to
-			// setBGM.
+			// A type never passed to setBGM is not played.
 			if(!bgmDic_.ContainsKey(type))
 
 			{
 
 				Debug.LogWarning("Now Setup BGM = " + type);
 
-				
+				return ;
 
 			}
 
@@ -925,7 +923,7 @@ public class SoundPlayer : MonoBehaviour {
 				{
 
 					// BGM and SE indices go into one list, so the All branch below stops both
-					// kinds of channel at every collected index.
+					// kinds of channel at every collected index that has one.
 					plyingIndexList_.Add(i);
 
 				}
@@ -1016,7 +1014,8 @@ public class SoundPlayer : MonoBehaviour {
 
 			{
 
-				stopBGMAudio( idx , isPause ) ;
+				// SE channels 2 and 3 have no BGM channel.
+				if( idx < BGMAudios_.Length ) stopBGMAudio( idx , isPause ) ;
 
 				stopSEAudio( idx , isPause );
 

@@ -14,9 +14,10 @@ public class SoundTests
 		sound.GetType().GetMethod("setBGM").Invoke(sound, new object[] { res });
 	}
 
-	// J34: SoundPlayer as the screens call it, as heard: the title BGM under the option's cap, faded
-	// out by the start button; the stage BGM; the reel looping on its channel, paused and resumed
-	// by the slot, then stopped; stopDefault fading the stage BGM out before the last stage's.
+	// J34: SoundPlayer as the screens call it, as heard: a BGM not yet registered is not played; the
+	// title BGM under the option's cap, faded out by the start button; the stage BGM; the reel looping
+	// on its channel, paused and resumed by the slot, then stopped; stopDefault fading the stage BGM
+	// out before the last stage's; stopping all stops the music and the reel.
 	[Fact]
 	public void ScreensPlayTheirMusicAndEffects()
 	{
@@ -25,6 +26,8 @@ public class SoundTests
 			dynamic sound = run.Type("SoundPlayer").Instance;
 			dynamic events = run.Type("EventPlayer").Instance;
 			dynamic bgm = run.Enum("eAudio", "BGM"), se = run.Enum("eAudio", "SE"), reel = run.Enum("eSE", "SE_016_reel"), loop = run.Enum("eSEAudio", "Loop2");
+			sound.playBGMDefault(run.Enum("eBGM", "BGM_02_stage"));
+			Assert.DoesNotContain("[Sound] play", run.Run("frames 1"));
 			foreach (string name in new[] { "BGM_01_title", "BGM_02_stage", "BGM_03_stage_last" }) { register(run, name); }
 			sound.setUserVolMax(bgm, 0.5f);
 
@@ -58,12 +61,19 @@ public class SoundTests
 			Assert.Contains("[Sound] stop BGM_02_stage (volume 0.00)", run.Run("frames 61"));
 			sound.playBGMDefault(run.Enum("eBGM", "BGM_03_stage_last"));
 			Assert.Contains("[Sound] play BGM_03_stage_last (volume 0.50)", run.Run("frames 1"));
+			sound.playSEDefault(reel, loop);
+			run.Run("frames 1");
+			int from = run.Output.Length;
+			events.StartCoroutine(sound.stop(run.Enum("eAudio", "All"), false, 1f, 0f, 2f, false));
+			string all = run.Output.Substring(from);
+			Assert.Contains("[Sound] stop BGM_03_stage_last", all);
+			Assert.Contains("[Sound] stop SE_016_reel", all);
 		}
 	}
 
 	// BGMController's tracks (the stage track: 10 s, restart sample at 2 s): a fade-in to the saved
-	// BGM volume, a pause that resumes where it was, the end passed by jumping back by the loop's
-	// length, and a fade-out that crosses that jump still stops the track.
+	// BGM volume, a pause that resumes where it was, its last second passed by going back to the
+	// restart sample, and a fade-out that crosses that jump still stops the track.
 	[Fact]
 	public void TrackFadesPausesLoopsFromItsRestartSampleAndFadesOut()
 	{
@@ -88,7 +98,7 @@ public class SoundTests
 
 			run.Run("frames " + (int)((11f - paused) * 60));
 			Assert.True(tracks.SIsPlayBGM(1));
-			Assert.InRange((float)source.time, 2.9f, 3.1f);
+			Assert.InRange((float)source.time, 3.9f, 4.1f);
 
 			run.Run("frames " + (int)((8.5f - (float)source.time) * 60));
 			tracks.SStopBGM(1, 1f);
