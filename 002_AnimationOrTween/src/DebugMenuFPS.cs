@@ -36,15 +36,14 @@ public class DebugMenuFPS : DebugMenuBase {
 			// depending on isLoaded_.
 			if(isPressCenterButton((int)eItem.Load)) {
 				Application.LoadLevelAdditive("fps");
-
-				// Destroy用に取得
-				fpsObj_ = GameObject.Find("FPS");
 				isLoaded_ = true;
 			}
 		}
 		// UNLOAD判定
 		else {
 			if(isPressCenterButton((int)eItem.Load)) {
+				// Destroy用に取得 (the additive load completes after the frame it was asked in)
+				fpsObj_ = GameObject.Find("FPS");
 				Destroy(fpsObj_);
 				isLoaded_ = false;
 			}

@@ -63,11 +63,18 @@ namespace UnityEngine
 		public static List<string> GUITexts() { return GUI.LastFrame; }
 		/// <summary>Ends the run as the player does: saved preferences are written.</summary>
 		public static void Shutdown() { PlayerPrefs.Save(); }
-		internal static void LoadScene(string name)
+		static readonly List<string> s_PendingScenes = new List<string>();
+		/// <summary>An additive load is done at the end of the frame it is asked in, as the engine does.</summary>
+		internal static void LoadScene(string name) { s_PendingScenes.Add(name); }
+		static void LoadPendingScenes()
 		{
-			Action build;
-			if (s_Scenes.TryGetValue(name, out build)) { BuildScene(build); }
-			else { Debug.LogError("Level '" + name + "' couldn't be loaded"); }
+			string[] names = s_PendingScenes.ToArray();
+			s_PendingScenes.Clear();
+			foreach (string name in names) {
+				Action build;
+				if (s_Scenes.TryGetValue(name, out build)) { BuildScene(build); }
+				else { Debug.LogError("Level '" + name + "' couldn't be loaded"); }
+			}
 		}
 		static List<Component> s_Scene;
 		/// <summary>Builds a scene as the engine loads one: every object and field is in place before
@@ -250,7 +257,7 @@ namespace UnityEngine
 		// ---- the frame ----
 
 		/// <summary>Runs one frame: Start, FixedUpdate and the physics step, Update, coroutines,
-		/// animation and sound, LateUpdate, OnGUI, end-of-frame coroutines, then the destroys.</summary>
+		/// animation and sound, LateUpdate, OnGUI, end-of-frame coroutines, then the destroys and additive loads.</summary>
 		public static void Frame()
 		{
 			Time.Advance();
@@ -270,6 +277,7 @@ namespace UnityEngine
 			ProcessDestroys();
 			RunCoroutines(true);
 			ProcessDestroys();
+			LoadPendingScenes();
 			Input.EndFrame();
 		}
 
@@ -360,7 +368,7 @@ namespace UnityEngine
 			}
 		}
 
-		static void StopCoroutines(GameObject go, Component only)
+		internal static void StopCoroutines(GameObject go, Component only)
 		{
 			foreach (Coroutine co in s_Coroutines.ToArray()) {
 				if (co.m_Owner.m_GameObject == go && (only == null || co.m_Owner == only)) {

@@ -44,7 +44,7 @@ namespace UnityEngine
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 		public static string persistentDataPath { get { return Engine.DataPath; } }
-		/// <summary>Runs the scene builder the host registered under that name.</summary>
+		/// <summary>Runs the scene builder the host registered under that name, at the end of the frame.</summary>
 		public static void LoadLevelAdditive(string name) { Engine.LoadScene(name); }
 		public static void OpenURL(string url) { Engine.Write("[OpenURL] " + url); }
 		public static void Quit()
