@@ -135,9 +135,8 @@ public class Ball : MonoBehaviour {
 		switch(size) {
 		case eSize	.L:
 			transform.localScale = getBallData().SizeL;
-			// Doubles the current power, so setting L twice without M in between gives four times
-			// the base power.
-			setAtkPower(atkPower_ * 2);
+			// Twice the base power, however often L is set.
+			setAtkPower(DEFAULT_ATTACK_POWER * 2);
 			break;
 		case eSize	.M:
 			transform.localScale = defaultSize_ ;
@@ -239,8 +238,9 @@ public class Ball : MonoBehaviour {
 
 		// シェイダー対応
 		if(bDef) {
-			// Restores the shared default material, dropping the instance that the dark tint
+			// Restores the shared default material and destroys the instance that the dark tint
 			// created.
+			if(renderer.sharedMaterial != defaultMaterial_)	Destroy(renderer.sharedMaterial);
 			renderer.material		= defaultMaterial_;
 		} else {
 			// renderer.material makes a per-ball material instance so the tint does not touch

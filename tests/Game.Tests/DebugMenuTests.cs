@@ -99,6 +99,8 @@ public class DebugMenuTests
 			Assert.Contains("BallSize : L", run.Run("gui < #5", "dump"));
 			Assert.Contains("SET Seize : L", run.Run("gui BallSize : L") + StageBoot.Until(run, "frames 0", "SET Seize"));
 			Assert.Equal(2f, (float)ball.transform.localScale.x);
+			run.Run("gui BallSize : L", "frames 30");
+			Assert.Equal(2, (int)ball.getAtkPower());
 			Assert.Contains("SET Seize : M", run.Run("gui > #5", "gui BallSize : M"));
 			Assert.Equal(1f, (float)ball.transform.localScale.x);
 			Assert.Contains("PhaseStage2 Setup", run.Run("gui Transition : 1") + StageBoot.Until(run, "frames 0", "PhaseStage2 Setup"));
