@@ -64,8 +64,8 @@ public class CharaBuggy : CharaBase
 			anime_.Play( "buggy_idle" );
 		}
 
-		// 条件回数ボールとぶつかったら消える
-		if( count >= dataTbl_.getBuggyCollision() ) {
+		// 条件回数ボールとぶつかったら消える (the collider goes off with the first fade, so it starts once)
+		if( count >= dataTbl_.getBuggyCollision() && collider.enabled ) {
 			StartCoroutine( BuggyAlpha() );
 			collider.enabled = false;
 		}

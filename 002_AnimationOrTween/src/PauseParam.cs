@@ -22,9 +22,9 @@ public class PauseParam
 		get		{ return this.bPause_; }
 		set
 		{
-			// A pause counter: each true adds one and each false takes one off. Playback resumes
-			// only when the count gets back to 0.
-			pauseCnt_ += value ? +1 : -1;
+			// A pause counter: each true adds one and each false takes one off, never below 0.
+			// Playback resumes only when the count gets back to 0.
+			pauseCnt_ = Mathf.Max( 0, pauseCnt_ + (value ? +1 : -1) );
 
 			if ( this.pauseCnt_ > 0 )
 			{

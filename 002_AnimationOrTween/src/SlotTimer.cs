@@ -169,14 +169,15 @@ public class SlotTimer : ObjectBase {
 			case SEQ_DOWN:
 				slotTimer_[i].Timer.Translate(0, -0.59999996f * dt , 0);
 				// target is UPPER_POS or LOWER_POS as set by checkTimerAppear/checkTimerDisp; the
-				// upper slot gets z -1 to sit in front.
+				// upper slot gets z -1 to sit in front. A panel pushed down while still sliding in
+				// ends at the count position too.
 				if(slotTimer_[i].Timer.transform.localPosition.y <= slotTimer_[i].target)
 				{
 					if(slotTimer_[i].target == UPPER_POS)
 					{
-						slotTimer_[i].Timer.transform.localPosition	= new Vector3(slotTimer_[i].Timer.transform.localPosition.x, slotTimer_[i].target, -1.0f);
+						slotTimer_[i].Timer.transform.localPosition	= new Vector3(COUNT_POS_X, slotTimer_[i].target, -1.0f);
 					}else{
-						slotTimer_[i].Timer.transform.localPosition	= new Vector3(slotTimer_[i].Timer.transform.localPosition.x, slotTimer_[i].target, 0.0f);
+						slotTimer_[i].Timer.transform.localPosition	= new Vector3(COUNT_POS_X, slotTimer_[i].target, 0.0f);
 					}
 					slotTimer_[i].bMove			= false;
 					slotTimer_[i].seq			= SEQ_EXEC;
@@ -194,7 +195,7 @@ public class SlotTimer : ObjectBase {
 					slotTimer_[i].bMove			= false;
 					if(slotTimer_[i].bCount)
 					{
-						slotTimer_[i].Timer.transform.localPosition	= new Vector3(slotTimer_[i].Timer.transform.localPosition.x, slotTimer_[i].target, -1.0f);
+						slotTimer_[i].Timer.transform.localPosition	= new Vector3(COUNT_POS_X, slotTimer_[i].target, -1.0f);
 						slotTimer_[i].seq			= SEQ_EXEC;
 					}else{
 						slotTimer_[i].Timer.transform.localPosition	= new Vector3(slotTimer_[i].Timer.transform.localPosition.x, HOME_POS, 0.0f);
@@ -573,6 +574,8 @@ public class SlotTimer : ObjectBase {
 			stopCrocodileEffect();	// エフェクトをもとに戻す
 			slotTimer_[i].Timer.transform.localPosition	= new Vector3(HOME_POS_X, HOME_POS_Y, 0.0f);
 			slotTimer_[i].seq			= SEQ_NOUSE;
+			slotTimer_[i].bCount		= false;
+			slotTimer_[i].time			= 0.0f;
 		}
 	}
 
@@ -609,14 +612,17 @@ public class SlotTimer : ObjectBase {
 
 	// 表示クリア
 	private void checkTimerDisp(eTimer ev){
-		// If the ending panel is the lowered one, only the lower slot is freed; otherwise the
-		// upper slot is freed and any lowered panel moves back up into it.
+		// If the ending panel is the lowered one, only the lower slot is freed; if it is the upper
+		// one, the upper slot is freed and any lowered panel moves back up into it; one in neither
+		// (the crocodile still waiting) frees nothing.
 		if(timerDisp_[1] == (int)ev)
 		{	// 表示中ではない
 			timerDisp_[1]	= -1;
 			return;
-		}else{
+		}else if(timerDisp_[0] == (int)ev){
 			timerDisp_[0]	= -1;
+		}else{
+			return;
 		}
 
 		if(timerDisp_[1] == -1)

@@ -124,6 +124,8 @@ public class SlotTests
 				Assert.Contains("spr_Buggy", run.Run("dump spr_Buggy"));
 				run.Run("collide Ball_Luffy_0 spr_Buggy", "frames 2");
 			}
+			run.Run("frames 15");
+			Assert.InRange((float)run.Type("UnityEngine.GameObject").Find("spr_Buggy").GetComponent(run.TypeOf("tk2dAnimatedSprite")).color.a, 0.3f, 0.7f);
 			Assert.Equal("", run.Run("frames 60", "dump spr_Buggy"));
 			Assert.Equal(score + 1000, param.getScore());
 
@@ -136,6 +138,27 @@ public class SlotTests
 			Assert.Contains("startAutoEvent AddBall", run.Run("gui > #1", "gui > #1", "gui > #1", "gui > #1") + Hole(run));
 			run.Run("frames 180");
 			Assert.Equal(5, run.Type("PinballUtility").Instance.getActiveBallNum());
+		}
+	}
+
+	// J27: the boss stop ends with its boss: beaten (by Hancock; the Stage page holds the ball) while
+	// the crocodile's timer counts, the timer is cancelled once and counts no more (also while the
+	// next timer runs), and the beaten boss's attack stop is undone.
+	[Fact]
+	public void BossBeatenCancelsTheCrocodileTimer()
+	{
+		using (GameRun run = new GameRun()) {
+			StageBoot.Play(run);
+			Launch(run);
+			run.Run("touch 10 10", "frames 1", "release", "frames 2", "gui Stage", "gui > #7", "gui Return", "gui Slot");
+			dynamic moria = run.Type("PinballResource").Instance.getBossRoot(run.Enum("DataTable+eEnemy", "Moria"));
+			Assert.Contains("startAutoEvent Crocodile", run.Run("gui Effect [Not Use Force] :", "gui <", "gui <", "gui <", "gui <", "gui <") + Lamps(run));
+			StageBoot.Until(run, "dump Slot_Timer_Crocodile", "num02 sprite=timer_number_1");
+			Assert.Contains("slotTimer_->cancelCrocodile", run.Run("gui >") + Lamps(run));
+			Assert.Equal(0, (int)moria.getHP());
+			Assert.Equal(0, (int)Field(run, moria, "EnemyBase", "atkPause_").count);
+			Assert.Contains("startAutoEvent Luffy", run.Run("gui >", "gui >", "gui >") + Lamps(run));
+			Assert.DoesNotContain("stopCrocodileEffect", run.Run("frames 1200"));
 		}
 	}
 
