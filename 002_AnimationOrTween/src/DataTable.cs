@@ -685,11 +685,13 @@ public class DataTable : MonoBehaviour
 
 		/// <summary>
 		/// Clearing the instance lets a DataTable in a newly loaded scene take over. A duplicate
-		/// being destroyed also clears it, even though it never became the instance.
+		/// being destroyed leaves it to the first.
 		/// </summary>
 		private void OnDestroy ()
 		{
-				instance_ = null;
+				if (instance_ == this) {
+						instance_ = null;
+				}
 		}
 
 		private void errorCheck ()

@@ -146,7 +146,9 @@ public class PinballParameter : MonoBehaviour
     }
 
     void OnDestroy() {
-        instance_ = null;
+        if (instance_ == this) {
+            instance_ = null;
+        }
     }
 
 	/// <summary>

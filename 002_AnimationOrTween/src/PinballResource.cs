@@ -70,10 +70,12 @@ public class PinballResource : MonoBehaviour {
 	}
 	/// <summary>
 	/// Clears the static reference so Instance reports null after the scene unloads. A duplicate
-	/// destroyed in Awake also runs this and clears it.
+	/// destroyed in Awake leaves it to the first.
 	/// </summary>
 	private void OnDestroy(){
-		instance_ = null;
+		if(instance_ == this){
+			instance_ = null;
+		}
 	}
 
 	public void bindFlipper(FlipperController[] flippers){

@@ -225,6 +225,7 @@ public class SwitchLampMng : MonoBehaviour
     //----------------------------------------
     void OnDestroy()
     {
-        instance_ = null;
+        if (instance_ == this)
+            instance_ = null;
     }
 }
