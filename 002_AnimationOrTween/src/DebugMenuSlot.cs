@@ -84,8 +84,8 @@ public class DebugMenuSlot : DebugMenuBase
         yield return StartCoroutine(onStart((int)eItem.Max, "Slot"));
     }
     /// <summary>
-    /// Expects a GameObject named "Slot" with a Jackpot component; unlike draw, no null check is
-    /// made here.
+    /// Expects a GameObject named "Slot" with a Jackpot component; like draw, it does nothing
+    /// without the Slot object.
     /// </summary>
     public override void execute()
     {
@@ -93,8 +93,13 @@ public class DebugMenuSlot : DebugMenuBase
         {
             return;
         }
+        GameObject root = GameObject.Find("Slot");
+        if (root == null)
+        {
+            return;
+        }
 
-        var slot = GameObject.Find("Slot").GetComponent<Jackpot>();
+        var slot = root.GetComponent<Jackpot>();
 
         if (isPressCenterButton((int)eItem.Hit_Lamp_Left))
         {

@@ -271,7 +271,10 @@ public class NetworkUtility : MonoBehaviour {
 						JSONObject admobImageUrlObj		= appInfo.GetField("admob_image_url");
 						
 						//double or string
-						if (    admobIdObj.type == JSONObject.Type.NUMBER
+						if ( admobIdObj == null || admobUrlObj == null || admobImageUrlObj == null )
+						{
+							// An entry missing a field keeps id 0 and empty strings.
+						} else if ( admobIdObj.type == JSONObject.Type.NUMBER
 							 && admobUrlObj.type == JSONObject.Type.STRING
 							 && admobImageUrlObj.type == JSONObject.Type.STRING )
 						{
@@ -314,9 +317,10 @@ public class NetworkUtility : MonoBehaviour {
 		JSONObject bodyObj			= responseJson.GetField("body");
 		JSONObject urlObj			= responseJson.GetField("url");
 
-		// title and body are dereferenced without a null check, so a missing field throws; url
-		// alone is optional and becomes null.
-		if (    titleObj.type == JSONObject.Type.STRING
+		// Without a title or body string the result is null; url alone is optional and becomes
+		// null.
+		if (    titleObj != null && bodyObj != null
+			 && titleObj.type == JSONObject.Type.STRING
 			 && bodyObj.type == JSONObject.Type.STRING )
 		{
 			responseList = new ResponseNewsDetailInfo();
@@ -397,11 +401,10 @@ public class NetworkUtility : MonoBehaviour {
 											if (updateObj.type == JSONObject.Type.NUMBER)
 											{
 												// A numeric yyyyMMddHHmmss value such as
-												// 20240101120000 exceeds int.MaxValue, so the int
-												// cast corrupts it and ParseExact throws; only the
-												// string form parses. Either form throws on a
+												// 20240101120000 exceeds int.MaxValue, so it is
+												// read as a long. Either form throws on a
 												// malformed date, and nothing here catches it.
-												trophyPuzzleInfo.update		= DateTime.ParseExact( ((int)updateObj.n).ToString(), "yyyyMMddHHmmss", null );
+												trophyPuzzleInfo.update		= DateTime.ParseExact( ((long)updateObj.n).ToString(), "yyyyMMddHHmmss", null );
 											} else {
 												trophyPuzzleInfo.update		= DateTime.ParseExact( updateObj.str, "yyyyMMddHHmmss", null );
 											}
@@ -410,9 +413,9 @@ public class NetworkUtility : MonoBehaviour {
 											foreach ( JSONObject achieveTextInfo in achieveTextListObj.list )
 											{
 												JSONObject achieveTextObj = achieveTextInfo.GetField("achieve_text");
-												// achieve_text is not null-checked; an item missing
-												// it throws. A non-string value leaves a null slot.
-												if ( achieveTextObj.type == JSONObject.Type.STRING )
+												// An item without a string achieve_text leaves a
+												// null slot.
+												if ( achieveTextObj != null && achieveTextObj.type == JSONObject.Type.STRING )
 												{
 													trophyPuzzleInfo.achieveText[achieveCnt] = achieveTextObj.str;
 												}

@@ -21,6 +21,12 @@ public class OptionSaveData : MonoBehaviour
 
         BGMVolume = GlobalGameData.LoadOptionSoundBGMVolume();
         SEVolume = GlobalGameData.LoadOptionSoundSEVolume();
+        // Sliders already there take the loaded values now, as Update gives them to later ones.
+        if (BGM_Slider != null)
+        {
+            BGM_Slider.GetComponent<UISlider>().sliderValue = BGMVolume;
+            SE_Slider.GetComponent<UISlider>().sliderValue = SEVolume;
+        }
     }
 
     // Update is called once per frame

@@ -377,7 +377,11 @@ public class PhaseTransition : PhaseBase
         {
             Debug.Log("openmenu::::::::::::::::::::");
             utility_.allPause(true);
-            resource_.getJackpot(nextStage_).setPause(true);
+            Jackpot jackpot = resource_.getJackpot(nextStage_);
+            if (jackpot)
+            {
+                jackpot.setPause(true);
+            }
         }
 
         if (!bStage1_2_)

@@ -83,6 +83,7 @@ public class SpeedUpFloor : MonoBehaviour {
             }
             else
             {
+                // A ball in StopList is only taken off it; any other ball is boosted once.
                 for (var i = StopList.Count - 1; i >= 0; --i)
                 {
                     if (StopList[i] == other.gameObject.name)
@@ -90,12 +91,12 @@ public class SpeedUpFloor : MonoBehaviour {
                         StopList.Remove(StopList[i]);
                         return;
                     }
-                    ListSet(ShootList, other.gameObject.name);
-                    string T_filename = obj.gameObject.name.Remove(obj.gameObject.name.Length - 1, 1) + "2";
-                    GameObject U_obj = transform.Find(T_filename).gameObject;
-                    other.rigidbody.AddForce((U_obj.transform.position - other.gameObject.transform.position).normalized * Accele, ForceMode.Impulse);
-                    obj.GetComponent<SpeedUpFloorParts>().LightUp();
                 }
+                ListSet(ShootList, other.gameObject.name);
+                string T_filename = obj.gameObject.name.Remove(obj.gameObject.name.Length - 1, 1) + "2";
+                GameObject U_obj = transform.Find(T_filename).gameObject;
+                other.rigidbody.AddForce((U_obj.transform.position - other.gameObject.transform.position).normalized * Accele, ForceMode.Impulse);
+                obj.GetComponent<SpeedUpFloorParts>().LightUp();
             }
 		}
 		else

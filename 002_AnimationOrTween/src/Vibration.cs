@@ -43,11 +43,9 @@ public class Vibration : MonoBehaviour
 				}else{
 					vib.text = MessageResource.Instance.getMessage(451);
 				}
+				Debug.Log("CHECK         " + checkbox_.checkSprite.alpha);
 			}
 		}
-		// Throws if the checkbox object or component was not found, because checkbox_ is still
-		// null here.
-		Debug.Log("CHECK         " + checkbox_.checkSprite.alpha);
 	}
 	
 	public void updateVibration () {

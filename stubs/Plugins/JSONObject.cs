@@ -12,7 +12,7 @@ public class JSONObject
 
 	public Type type = Type.NULL;
 	public string str;
-	public float n;
+	public double n;
 	public bool b;
 	public List<JSONObject> list;	// the values of an array or object
 	public List<string> keys;		// the names of an object's values
@@ -70,7 +70,7 @@ public class JSONObject
 	{
 		Become(Type.NUMBER);
 		mDigits = digits;
-		n = float.Parse(digits, CultureInfo.InvariantCulture);
+		n = double.Parse(digits, CultureInfo.InvariantCulture);
 	}
 
 	static JSONObject Number(string digits)
