@@ -110,7 +110,7 @@ public class DebugMenu : MonoBehaviour
 
 		}
 
-        // With no child menus currentMenu_ stays null and OnGUI dereferences it further down.
+        // With no child menus currentMenu_ stays null and OnGUI draws only the option buttons.
         if (menuList_.Count > 0)
         {
 		    currentMenu_ = menuList_[0];
@@ -127,7 +127,11 @@ public class DebugMenu : MonoBehaviour
 	void OnDestroy()
 	{
 		// The skin is a shared asset, so scaled font sizes would otherwise persist after the menu
-		// is closed.
+		// is closed. Only the instance read them; a copy without a skin, or a second one, has none.
+		if( instance != this )
+		{
+			return;
+		}
 		Skin.button.fontSize = (int)initButtonFontSize_;
 		Skin.box.fontSize = (int)initBoxFontSize_;
 	}
@@ -178,14 +182,17 @@ public class DebugMenu : MonoBehaviour
         }
 
         // BGメニュー変更
-        foreach( DebugMenuBase mMenu in currentMenu_.getMenus() )
+        if (currentMenu_ != null)
         {
-            if( GUILayout.Button(mMenu.getMenuName(), Skin.button, tmpOptions_ ) )
+            foreach( DebugMenuBase mMenu in currentMenu_.getMenus() )
             {
-                // Switching menus mid-loop ends the loop so the remaining buttons come from the
-                // menu that was shown, not the new one.
-                currentMenu_ = mMenu;
-                break;
+                if( GUILayout.Button(mMenu.getMenuName(), Skin.button, tmpOptions_ ) )
+                {
+                    // Switching menus mid-loop ends the loop so the remaining buttons come from the
+                    // menu that was shown, not the new one.
+                    currentMenu_ = mMenu;
+                    break;
+                }
             }
         }
 
@@ -206,7 +213,7 @@ public class DebugMenu : MonoBehaviour
         OptionMenu.scrollPos_ = GUILayout.BeginScrollView(OptionMenu.scrollPos_, Skin.scrollView);
 
         // オプションメニュー
-        DebugMenuBase pMenu = currentMenu_.getParent();
+        DebugMenuBase pMenu = (currentMenu_ != null) ? currentMenu_.getParent() : null;
         if (pMenu != null)
         {
             if (GUILayout.Button("Return", Skin.button, tmpOptions_))

@@ -398,9 +398,9 @@ public abstract class DebugMenuBase : MonoBehaviour
                         // Deleting into the label resets the field to the bare label so stored
                         // text becomes empty.
                         if (newStr.Length < text.Length) { newStr = text; }
-                        // Every occurrence of the label is removed, so typed text that contains
-                        // the label text loses it as well.
-                        buttonInfos_[itemID].Text = newStr.Replace(text, "");
+                        // An edit inside the label itself is dropped. Every occurrence of the label
+                        // is removed, so typed text that contains the label text loses it as well.
+                        if (newStr.StartsWith(text)) { buttonInfos_[itemID].Text = newStr.Replace(text, ""); }
                     }
                     else {
                         buttonInfos_[itemID].Text = GUILayout.TextField(buttonInfos_[itemID].Text, menu_.Skin.textField, centerBtnOptions_);
