@@ -74,8 +74,8 @@ public class AppEvaluateScript : MonoBehaviour {
 
 		//このアプリを既に評価済みである？
 		bool flag = ( ( PlayerPrefs.GetInt( PREFS_KEY_WEA2, 0 ) != 0 ) ? true : false );
-		// Only "Button_03_dont_rate" sets this flag. Choosing to rate does not, so the prompt can
-		// return after ten days.
+		// "Button_01_rate" and "Button_03_dont_rate" set this flag; "later" lets the prompt return
+		// after ten days.
 		if( flag )
 		////////////////////
 		{
@@ -217,7 +217,9 @@ public class AppEvaluateScript : MonoBehaviour {
 		switch(trg.name)
 		{
 		case "Button_01_rate":		//「ぜひアプリを評価したい!」
-			// The store URL opens before the close animation runs.
+			// The store URL opens before the close animation runs; the app is then rated.
+			PlayerPrefs.SetInt( PREFS_KEY_WEA2, 1 );
+			PlayerPrefs.Save();
 			Application.OpenURL(NetworkUtility.GetURL(NetworkUtility.TypeURL.URL_StoreMyApp));
 			yield return EventPlayer.Instance.StartCoroutine( ClosedWindow() );
 			gameObject.SetActiveRecursively(false);

@@ -124,7 +124,7 @@ public class CharaMarco : CharaBase
 				}
 				// The fade also starts if the injected ball falls below y -2 before the character
 				// reaches the out line.
-				if(obj.transform.localPosition.y < -2)
+				else if(obj.transform.localPosition.y < -2)
 				{
 					StartCoroutine(Alpha());
 					effSeq_++;

@@ -126,7 +126,9 @@ public class DebugMenuStage : DebugMenuBase
 		if( isPressCenterButton( (int)eItem.BallSize ) )
 		{
 			Ball activeBall = PinballUtility.Instance.getActiveBall();
-			// Sizes other than M go through expandSetup first.
+			// Sizes other than M go through expandSetup first; with no ball in play nothing is sized.
+			if( activeBall == null )
+				return;
 			if( size_ == Ball.eSize.M )
 				activeBall.setSize( size_ );
 			else
@@ -200,13 +202,13 @@ public class DebugMenuStage : DebugMenuBase
 			// Read each cycle, so a changed interval applies from the next launch.
 			float duration = autoFiringTime_;
 			// ボールがライン外に出たか、もしくは一定時間経過するまで待ちます.
-			while( (Time.time - startTime) < duration && ball.transform.position.y > (gameOverLine + 0.5f) )
+			while( (Time.time - startTime) < duration && ball != null && ball.transform.position.y > (gameOverLine + 0.5f) )
 			{
 				yield return 0;
 			}
 
 			if( ball == null )
-				yield break;
+				break;
 			// ポーズ中は処理を回避.
 			while( ball.isPause() )
 				yield return 0;

@@ -700,6 +700,9 @@ public abstract class EnemyBase : ObjectBase
 			this.anime_.color = c;
 			yield return 0;
 		}
+		// The fade ends at its target alpha.
+		c.a = show ? 1 : 0;
+		this.anime_.color = c;
 
 		// 当り判定再開
 		if ( show )

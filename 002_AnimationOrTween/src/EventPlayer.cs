@@ -28,7 +28,7 @@ public class EventPlayer : MonoBehaviour {
 	//子下層のイベントアイテムを再生する
 	public IEnumerator startAutoEvent( GameObject[] objs ){
 
-        if( objs != null && objs.Length > 0 ){
+        if( objs != null && objs.Length > 0 && objs[0] != null ){
             Debug.Log("startAutoEvent " + objs[0].name);
         }
 
@@ -40,7 +40,7 @@ public class EventPlayer : MonoBehaviour {
         {
             if (obj == null)
             {
-                break;
+                continue;
             }
 
             EventItemBase[] events = obj.GetComponents<EventItemBase>();

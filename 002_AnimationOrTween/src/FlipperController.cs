@@ -165,9 +165,9 @@ public class FlipperController : MonoBehaviour
 		// フリッパーが開いている間の計測
 		if( this.side == eSide.Left)
 		{
-			// ball_active counts how long the target has been at the pressed limit and resets to
-			// zero as soon as it is not.
-			if(this.hingeJoint.spring.targetPosition >= this.hingeJoint.limits.max)
+			// ball_active counts how long the target has been at the pressed limit (the left one's
+			// is the lower) and resets to zero as soon as it is not.
+			if(this.hingeJoint.spring.targetPosition <= this.hingeJoint.limits.min)
 			{
 				this.ball_active += Time.deltaTime;
 			}else
@@ -176,7 +176,7 @@ public class FlipperController : MonoBehaviour
 			}
 		}else
 		{
-			if(this.hingeJoint.spring.targetPosition <= this.hingeJoint.limits.min)
+			if(this.hingeJoint.spring.targetPosition >= this.hingeJoint.limits.max)
 			{
 				this.ball_active += Time.deltaTime;
 			}else

@@ -132,7 +132,7 @@ public class HighScoreMenu : MonoBehaviour
 			} else {
 				setConditionText(root_, send);
 				setWelnolioText(root_, true);
-				sendButtonActive(root_, false);
+				sendButtonActive(root_, true);
 			}
 		}
 	}

@@ -270,6 +270,7 @@ public class Jackpot : MonoBehaviour
 		bReserveReal2_ = false;
 		bCancel_ = false;
 		bMarineShatter_ = false;
+		WaitFlag = false;
         iTween[] componentsInChildren = base.GetComponentsInChildren<iTween>(true);
         foreach (iTween tween in componentsInChildren)
         {
@@ -459,11 +460,10 @@ public class Jackpot : MonoBehaviour
     {
         for (int i = 0; i < 3; i++)
         {
-            // The loop returns at the first shutter that is not tweening, so shutters after it are
-            // not paused or resumed.
+            // A shutter that is not tweening is skipped; the others are still paused or resumed.
             if (isStopShatterAnim((eReelTypes)i))
             {
-                return;
+                continue;
             }
 
             if (pause)
@@ -1287,8 +1287,8 @@ public class Jackpot : MonoBehaviour
                     ro.action_ = ReelObject.eReelAction.Stop;
                 }
 
-                // This path leaves sePause set, unlike the other abort paths.
                 bReserveReal2_ = false;
+                sePause = false;
                 bCancel_ = false;
                 yield break;
             }

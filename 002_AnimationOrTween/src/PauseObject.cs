@@ -13,6 +13,7 @@ public class PauseObject : MonoBehaviour
 
  	private tk2dAnimatedSprite[] 	spriteAnimes_;
 	private UITweener[]				uiTweeners_;
+	private bool[]					runningTweeners_;	// which tweeners the pause stopped
 
 
 	/////////////////
@@ -38,6 +39,7 @@ public class PauseObject : MonoBehaviour
 		if( IsUITweener	&& uiTweeners_ == null )
 		{
 			this.uiTweeners_ = this.GetComponentsInChildren<UITweener>(true);
+			this.runningTweeners_ = new bool[this.uiTweeners_.Length];
 		}
 	}
 
@@ -106,12 +108,12 @@ public class PauseObject : MonoBehaviour
 			
 			if( bPause )
 			{
-				// Pausing disables the tweeners and resuming re-enables them, even ones that had
-				// already finished.
+				// Pausing disables the tweeners and resuming re-enables the ones that were running.
+				this.runningTweeners_[i] = tweener.enabled;
 				tweener.enabled    = false;
 			}else
 			{
-				tweener.enabled    = true;	
+				tweener.enabled    = this.runningTweeners_[i];	
 			}
 		}
 	}

@@ -178,15 +178,14 @@ public class ResultPart : PartBase
         if (!CountEnd && !MenuMove.enabled)
 		{
 			Timer += Time.deltaTime;
-			// スコア反映
-		    setCountUpScore(Scores.Find("score"), score);
-
 			if(CountUpScore > HiScore)
 			{
-			    // Once the counting value passes the old best, the high-score display counts up
-			    // too.
-			    setCountUpScore(Scores.Find("Highscore"), score);
+			    // Once the counting value passes the old best, the high-score display shows it
+			    // too; the count goes up once a frame, below.
+			    setScore(Scores.Find("Highscore"), CountUpScore);
 			}
+			// スコア反映
+		    setCountUpScore(Scores.Find("score"), score);
 
 			if (CountEnd && DebugMenuAutoPlay.IsAutoPlay()) {
 				EventPlayer.Instance.StartCoroutine(toTitle());

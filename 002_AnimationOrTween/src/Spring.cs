@@ -145,6 +145,8 @@ public class Spring : ObjectBase
     {
         if (Target != null)
         {
+            // The launch coroutines would still use Target.
+            StopAllCoroutines();
             Target.GetComponent<Ball>().pause(false);
             Target = null;
         }
@@ -165,7 +167,8 @@ public class Spring : ObjectBase
     public void pause(bool bPause)
     {
         // Pause is reference-counted. The spring resumes only when the count returns to zero, so
-        // each pause(true) needs a matching pause(false).
+        // each pause(true) needs a matching pause(false). The plunger stops meanwhile and goes on
+        // at pauseSpeed.
         pauseCnt_ += bPause ? 1 : -1;
         if (pauseCnt_ > 0)
         {
@@ -173,6 +176,7 @@ public class Spring : ObjectBase
                 bPause_ != bPause)
             {
                 bPause_ = true;
+                animeState_.speed = 0;
             }
         }
         else
@@ -180,6 +184,7 @@ public class Spring : ObjectBase
             if (!bPause )
             {
                 bPause_ = false;
+                animeState_.speed = pauseSpeed;
             }
         }
     }

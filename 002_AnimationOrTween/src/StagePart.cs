@@ -254,7 +254,7 @@ public class StagePart : PartBase {
 		GameObject tutorial_obj = instantiateObject((int)eObject.PanelTutorial,false);
 		tutorialcontroller_ = tutorial_obj.AddComponent<TutorialController>();
 
-		instantiate3dObject((int)eObject.Camera);
+		stageCamera_ = instantiate3dObject((int)eObject.Camera);
 
 		resource_ = gameObject.AddComponent<PinballResource>();
 		// PinballResource must exist before createStage, because every stage is bound into it.

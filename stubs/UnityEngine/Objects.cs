@@ -200,6 +200,7 @@ namespace UnityEngine
 			object[] args = m.GetParameters().Length == 1 ? new object[] { value } : null;
 			return StartCoroutine((IEnumerator)m.Invoke(this, args));
 		}
+		public void StopAllCoroutines() { Engine.StopCoroutines(m_GameObject, this); }
 	}
 
 	public class Transform : Component, IEnumerable
