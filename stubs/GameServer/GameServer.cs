@@ -54,7 +54,8 @@ public class GameServer
 			byte[] answer = path == "/admob.png" ? png : Encoding.UTF8.GetBytes(json ?? "");
 			c.Response.StatusCode = answer.Length > 0 ? 200 : 404;
 			log_.WriteLine("[GameServer] " + path + " " + body + " -> " + (json ?? c.Response.StatusCode.ToString()));
-			c.Response.Close(answer, false);
+			// An answer cut off by the listener closing (the run ending meanwhile) is dropped.
+			try { c.Response.Close(answer, false); } catch (Exception) { }
 		}
 	}
 
