@@ -322,7 +322,7 @@ public class DebugMenu : MonoBehaviour
             Vector2 rate = getResolutionRate();
             // Side width scales by the horizontal ratio like the center width, so the three
             // buttons of a row keep their proportions.
-            width = multiplyHeigth(width, rate.x);
+            width = multiplyWidth(width, rate.x);
         }
 
         return width;
@@ -343,7 +343,7 @@ public class DebugMenu : MonoBehaviour
             Vector2 rate = getResolutionRate();
             // Height uses the vertical ratio: at 960x1280 a 50 high button becomes 100 while
             // widths stay unchanged.
-            height = multiplyWidth(height, rate.y);
+            height = multiplyHeigth(height, rate.y);
         }
 
         return height;
