@@ -373,8 +373,8 @@ public class DebugMenu : MonoBehaviour
     {
         // Fonts follow the vertical ratio only and are truncated to int: 20 at ratio 1.125 becomes
         // 22.
-        Skin.button.fontSize = (int)((float)initButtonFontSize_ * resolutionRate_.y );
-        Skin.box.fontSize = (int)((float)initBoxFontSize_ * resolutionRate_.y );
+        Skin.button.fontSize = (int)(initButtonFontSize_ * resolutionRate_.y );
+        Skin.box.fontSize = (int)(initBoxFontSize_ * resolutionRate_.y );
     }
 
     //==================================================

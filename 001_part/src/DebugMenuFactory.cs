@@ -60,8 +60,7 @@ public class DebugMenuFactory : MonoBehaviour
 	{
 		// With IsDebugOnly set, non-debug builds destroy this object in Awake, so no menu can ever
 		// be opened there.
-		bool isCreate = isCreateInstance();
-		if (isCreate)
+		if (isCreateInstance())
 		{
 			createInstance();
 		} 
