@@ -104,19 +104,19 @@ public class DebugMenuSlot : DebugMenuBase
         if (isPressCenterButton((int)eItem.Hit_Lamp_Left))
         {
             // Lamp indices 0, 1, 2 match the Left, Center and Right reel rows shown in draw.
-            slot.hitLamp(0);
+            slot.hitLamp((int)Jackpot.eReelTypes.Left);
         }
         if (isPressCenterButton((int)eItem.Hit_Lamp_Center))
         {
-            slot.hitLamp(1);
+            slot.hitLamp((int)Jackpot.eReelTypes.Center);
         }
         if (isPressCenterButton((int)eItem.Hit_Lamp_Right))
         {
-            slot.hitLamp(2);
+            slot.hitLamp((int)Jackpot.eReelTypes.Right);
         }
 
         // Pattern 1 cycles through enum values 0 to 6.
-        executePattern(ref state1_, (int)eItem.Force_Slot_Effect1, ref ForceSlotPattern1, 0, 6);
+        executePattern(ref state1_, (int)eItem.Force_Slot_Effect1, ref ForceSlotPattern1, (int)DataTable.eSlotPattern.Buggy_01, (int)DataTable.eSlotPattern.Marco_01);
 
         if (isPressCenterButton((int)eItem.Force_Hole))
         {
@@ -125,7 +125,7 @@ public class DebugMenuSlot : DebugMenuBase
 
         // Pattern 2 cycles through 7 to 12, and its miss state is dropped straight back to NotUse
         // below, so it only toggles between off and forced.
-        executePattern(ref state2_, (int)eItem.Force_Slot_Effect2, ref ForceSlotPattern2, 7, 12);
+        executePattern(ref state2_, (int)eItem.Force_Slot_Effect2, ref ForceSlotPattern2, (int)DataTable.eSlotPattern.Ace_02, (int)DataTable.eSlotPattern.WhiteBeard_02);
         if(state2_== eState.ForceInvalid)
         {
             state2_ = eState.NotUse;

@@ -14,14 +14,14 @@ public class Jackpot : MonoBehaviour
         {DataTable.eSlotPattern.Iwancov_01,         51.42857f}, 
         {DataTable.eSlotPattern.Jinbei_01,          102.85714f}, 
         {DataTable.eSlotPattern.Luffy_01,           0},
-        {DataTable.eSlotPattern.Pattern02_Num,      308.5714f},
+        {DataTable.eSlotPattern.Marco_01,      308.5714f},
                         };
 
     /// <summary>
     /// スロット絵柄のスロット2用
     /// </summary>
     readonly Dictionary<DataTable.eSlotPattern, float> SlotReelPattern2 = new Dictionary<DataTable.eSlotPattern, float>(){
-        {DataTable.eSlotPattern.Pattern01_Num,      60f},
+        {DataTable.eSlotPattern.Ace_02,      60f},
         {DataTable.eSlotPattern.Buggy_02,           240f}, 
         {DataTable.eSlotPattern.Hancock_02,         180f}, 
         {DataTable.eSlotPattern.Jinbei_02,          120f}, 
@@ -117,14 +117,14 @@ public class Jackpot : MonoBehaviour
 
     DataTable dataTbl_;
 
-    LampObject[] LampObj = new LampObject[4];
-    JackpotLamp[] LampCol = new JackpotLamp[3];
-    GameObject[] ShatterObj = new GameObject[3];
-    Vector3[] ShatterDefaultPos = new Vector3[3];
-    GameObject[] ShatterMarineObj = new GameObject[3];
-    Vector3[] ShatterMarineDefaultPos = new Vector3[3];
-    ReelObject[] ReelNormalObj = new ReelObject[3];
-    ReelObject[] ReelHoleObj = new ReelObject[3];
+    LampObject[] LampObj = new LampObject[(int)eLampTypes.Num];
+    JackpotLamp[] LampCol = new JackpotLamp[(int)eReelTypes.Num];
+    GameObject[] ShatterObj = new GameObject[(int)eReelTypes.Num];
+    Vector3[] ShatterDefaultPos = new Vector3[(int)eReelTypes.Num];
+    GameObject[] ShatterMarineObj = new GameObject[(int)eReelTypes.Num];
+    Vector3[] ShatterMarineDefaultPos = new Vector3[(int)eReelTypes.Num];
+    ReelObject[] ReelNormalObj = new ReelObject[(int)eReelTypes.Num];
+    ReelObject[] ReelHoleObj = new ReelObject[(int)eReelTypes.Num];
     GameObject[] ReelEffctObj = new GameObject[3];
     Animation idlingAnim;
     Animation reelEffct;
@@ -170,9 +170,9 @@ public class Jackpot : MonoBehaviour
             }
 			// Sound channel 3 of the SE audio carries the reel loop. Pausing fades it out, and
 			// unpausing restarts it.
-			if (SoundPlayer.Instance.isPlaying(eAudio.SE, 3))
+			if (SoundPlayer.Instance.isPlaying(eAudio.SE, (int)eSEAudio.Loop2))
 			{
-                StartCoroutine(SoundPlayer.Instance.stop(3, eAudio.SE, false, 1f, 0f, 2f, false));
+                StartCoroutine(SoundPlayer.Instance.stop((int)eSEAudio.Loop2, eAudio.SE, false, 1f, 0f, 2f, false));
 			}
 		}
 		else
@@ -184,7 +184,7 @@ public class Jackpot : MonoBehaviour
                 shatterAnimPause(false);
 				// The loop restarts only if nothing is playing on channel 3 and a slot is running,
 				// or if slot 2 has marked its sound as paused.
-				if((!SoundPlayer.Instance.isPlaying(eAudio.SE,3) && bReserveReel_) || sePause)
+				if((!SoundPlayer.Instance.isPlaying(eAudio.SE,(int)eSEAudio.Loop2) && bReserveReel_) || sePause)
 				{
 					SoundPlayer.Instance.playSEDefault(eSE.SE_016_reel, eSEAudio.Loop2);
 				}
@@ -271,8 +271,7 @@ public class Jackpot : MonoBehaviour
 		bCancel_ = false;
 		bMarineShatter_ = false;
 		WaitFlag = false;
-        iTween[] componentsInChildren = base.GetComponentsInChildren<iTween>(true);
-        foreach (iTween tween in componentsInChildren)
+        foreach (iTween tween in GetComponentsInChildren<iTween>(true))
         {
             Destroy(tween);
         }
@@ -300,16 +299,16 @@ public class Jackpot : MonoBehaviour
     void Update()
     {
 		// サウンドのストップが処理貯まるので、空サウンドを流してフレッシュする
-		if(SoundPlayer.Instance.isPlaying(eAudio.SE, 3) && !bReserveReel_ && !bReserveReal2_)
+		if(SoundPlayer.Instance.isPlaying(eAudio.SE, (int)eSEAudio.Loop2) && !bReserveReel_ && !bReserveReal2_)
 		{
-			StartCoroutine(SoundPlayer.Instance.stop(3, eAudio.SE, false, 1f, 0f, 2f, false));
+			StartCoroutine(SoundPlayer.Instance.stop((int)eSEAudio.Loop2, eAudio.SE, false, 1f, 0f, 2f, false));
 		}
     }
 
     public void restart()
     {
         setIdleLamp();
-        for (int i = 0; i < 3; ++i)
+        for (int i = 0; i < (int)eReelTypes.Num; ++i)
         {
             ShatterObj[i].SetActiveRecursively(true);
             ShatterObj[i].transform.position = ShatterDefaultPos[i];
@@ -317,21 +316,21 @@ public class Jackpot : MonoBehaviour
             ShatterMarineObj[i].transform.position = ShatterMarineDefaultPos[i];
         }
 
-		StartCoroutine(SoundPlayer.Instance.stop(3, eAudio.SE, false, 1f, 0f, 2f, false));
+		StartCoroutine(SoundPlayer.Instance.stop((int)eSEAudio.Loop2, eAudio.SE, false, 1f, 0f, 2f, false));
     }
 
     void setupObjects()
     {
-        for (int i = 0; i < 4; ++i)
+        for (int i = 0; i < (int)eLampTypes.Num; ++i)
         {
             LampObj[i] = new LampObject();
         }
 
-        for (int i = 0; i < 3; ++i)
+        for (int i = 0; i < (int)eReelTypes.Num; ++i)
         {
             ReelNormalObj[i] = new ReelObject();
         }
-        for (int i = 0; i < 3; ++i)
+        for (int i = 0; i < (int)eReelTypes.Num; ++i)
         {
             ReelHoleObj[i] = new ReelObject();
         }
@@ -340,101 +339,101 @@ public class Jackpot : MonoBehaviour
         // marine shutter name must not contain "shatter_left". In the same way, any remaining name
         // containing "ramp" becomes the idle animation, and any containing "effect" becomes the
         // reel effect.
-        Transform[] obj = gameObject.GetComponentsInChildren<Transform>(true);
-        foreach (var i in obj)
+        Transform[] children = gameObject.GetComponentsInChildren<Transform>(true);
+        foreach (var child in children)
         {
 
-           if (i.name.IndexOf("ramp_left") >= 0)
+           if (child.name.IndexOf("ramp_left") >= 0)
             {
-				LampObj[0].setup(i.gameObject);
+				LampObj[(int)eLampTypes.Left].setup(child.gameObject);
            }
-			else if (i.name.IndexOf("ramp_center") >= 0)
+			else if (child.name.IndexOf("ramp_center") >= 0)
 			{
-				 LampObj[1].setup(i.gameObject);
+				 LampObj[(int)eLampTypes.Center].setup(child.gameObject);
 			}
-			else if (i.name.IndexOf("ramp_right") >= 0)
+			else if (child.name.IndexOf("ramp_right") >= 0)
 			{
-				 LampObj[2].setup(i.gameObject);
+				 LampObj[(int)eLampTypes.Right].setup(child.gameObject);
 			}
-			else if (i.name.IndexOf("ramp_under") >= 0)
+			else if (child.name.IndexOf("ramp_under") >= 0)
 			{
-				 LampObj[3].setup(i.gameObject);
+				 LampObj[(int)eLampTypes.Under].setup(child.gameObject);
 			}
-			else if (i.name.IndexOf("collision01_left") >= 0)
+			else if (child.name.IndexOf("collision01_left") >= 0)
 			{
-				LampCol[0] = i.gameObject.AddComponent<JackpotLamp>();
+				LampCol[0] = child.gameObject.AddComponent<JackpotLamp>();
 			}
-			else if (i.name.IndexOf("collision02_center") >= 0)
+			else if (child.name.IndexOf("collision02_center") >= 0)
 			{
-				LampCol[1] = i.gameObject.AddComponent<JackpotLamp>();
+				LampCol[1] = child.gameObject.AddComponent<JackpotLamp>();
 			}
-			else if (i.name.IndexOf("collision03_right") >= 0)
+			else if (child.name.IndexOf("collision03_right") >= 0)
 			{
-				LampCol[2] = i.gameObject.AddComponent<JackpotLamp>();
+				LampCol[2] = child.gameObject.AddComponent<JackpotLamp>();
 			}
-			else if (i.name.IndexOf("shatter_left") >= 0)
+			else if (child.name.IndexOf("shatter_left") >= 0)
 			{
-				ShatterObj[0] = i.gameObject;
+				ShatterObj[0] = child.gameObject;
 			}
-			else if (i.name.IndexOf("shatter_center") >= 0)
+			else if (child.name.IndexOf("shatter_center") >= 0)
 			{
-				ShatterObj[1] = i.gameObject;
+				ShatterObj[1] = child.gameObject;
 			}
-			else if (i.name.IndexOf("shatter_right") >= 0)
+			else if (child.name.IndexOf("shatter_right") >= 0)
 			{
-				ShatterObj[2] = i.gameObject;
+				ShatterObj[2] = child.gameObject;
 			}
-			else if (i.name.IndexOf("shatter_marine_left") >= 0)
+			else if (child.name.IndexOf("shatter_marine_left") >= 0)
 			{
-				ShatterMarineObj[0] = i.gameObject;
+				ShatterMarineObj[0] = child.gameObject;
 			}
-			else if (i.name.IndexOf("shatter_marine_center") >= 0)
+			else if (child.name.IndexOf("shatter_marine_center") >= 0)
 			{
-				ShatterMarineObj[1] = i.gameObject;
+				ShatterMarineObj[1] = child.gameObject;
 			}
-			else if (i.name.IndexOf("shatter_marine_right") >= 0)
+			else if (child.name.IndexOf("shatter_marine_right") >= 0)
 			{
-				ShatterMarineObj[2] = i.gameObject;
+				ShatterMarineObj[2] = child.gameObject;
 			}
-			else if (i.name.IndexOf("reel_normal_left") >= 0)
+			else if (child.name.IndexOf("reel_normal_left") >= 0)
 			{
-                ReelNormalObj[0].obj_ = i.gameObject;
+                ReelNormalObj[0].obj_ = child.gameObject;
 			}
-			else if (i.name.IndexOf("reel_normal_center") >= 0)
+			else if (child.name.IndexOf("reel_normal_center") >= 0)
 			{
-				 ReelNormalObj[1].obj_ = i.gameObject;
+				 ReelNormalObj[1].obj_ = child.gameObject;
 			}
-			else if (i.name.IndexOf("reel_normal_right") >= 0)
+			else if (child.name.IndexOf("reel_normal_right") >= 0)
 			{
-				 ReelNormalObj[2].obj_ = i.gameObject;
+				 ReelNormalObj[2].obj_ = child.gameObject;
 			}
-			else if (i.name.IndexOf("reel_hole_left") >= 0)
+			else if (child.name.IndexOf("reel_hole_left") >= 0)
 			{
-				 ReelHoleObj[0].obj_ = i.gameObject;
+				 ReelHoleObj[0].obj_ = child.gameObject;
 			}
-			else if (i.name.IndexOf("reel_hole_center") >= 0)
+			else if (child.name.IndexOf("reel_hole_center") >= 0)
 			{
-				 ReelHoleObj[1].obj_ = i.gameObject;
+				 ReelHoleObj[1].obj_ = child.gameObject;
 			}
-			else if (i.name.IndexOf("reel_hole_right") >= 0)
+			else if (child.name.IndexOf("reel_hole_right") >= 0)
 			{
-				 ReelHoleObj[2].obj_ = i.gameObject;
+				 ReelHoleObj[2].obj_ = child.gameObject;
             }
-            else if(i.name.IndexOf("ramp") >= 0)
+            else if(child.name.IndexOf("ramp") >= 0)
             {
-                idlingAnim = i.gameObject.animation;
+                idlingAnim = child.gameObject.animation;
             }
-            else if (i.name.IndexOf("effect_00") >= 0)
+            else if (child.name.IndexOf("effect_00") >= 0)
             {
-                ReelEffctObj[0] = i.gameObject;
+                ReelEffctObj[0] = child.gameObject;
             }
-            else if (i.name.IndexOf("effect") >= 0)
+            else if (child.name.IndexOf("effect") >= 0)
             {
-                reelEffct = i.gameObject.animation;
+                reelEffct = child.gameObject.animation;
             }
         }
 
-        for (int i = 0; i < 3; ++i)
+        for (int i = 0; i < (int)eReelTypes.Num; ++i)
         {
             // The starting positions are saved once. restart and closeMarineShatter move the
             // shutters back to these positions.
@@ -442,7 +441,7 @@ public class Jackpot : MonoBehaviour
             ShatterMarineDefaultPos[i] = ShatterMarineObj[i].transform.position; // 扉の位置
         }
 
-        for (int i = 0; i < 3; ++i)
+        for (int i = 0; i < (int)eReelTypes.Num; ++i)
         {
             LampCol[i].setup(this, (eReelTypes)i);
         }
@@ -458,7 +457,7 @@ public class Jackpot : MonoBehaviour
 
     void shatterAnimPause(bool pause)
     {
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < (int)eReelTypes.Num; i++)
         {
             // A shutter that is not tweening is skipped; the others are still paused or resumed.
             if (isStopShatterAnim((eReelTypes)i))
@@ -479,7 +478,7 @@ public class Jackpot : MonoBehaviour
 
     bool isAllStopShatterAnim()
     {
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < (int)eReelTypes.Num; i++)
         {
             if (!isStopShatterAnim((eReelTypes)i))
             {
@@ -491,7 +490,7 @@ public class Jackpot : MonoBehaviour
 	
 	public bool isStopMarineShatterAnim()
 	{
-		for (int i = 0; i < 3; i++)
+		for (int i = 0; i < (int)eReelTypes.Num; i++)
 		{
 			if(ShatterMarineObj[i].GetComponent<iTween>())
 			{
@@ -508,7 +507,7 @@ public class Jackpot : MonoBehaviour
 
     void allIdlingReel()
     {
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < (int)eReelTypes.Num; i++)
         {
             LampObj[i].setIdling();
         }
@@ -526,7 +525,7 @@ public class Jackpot : MonoBehaviour
 
     bool isAllReelActive()
     {
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < (int)eReelTypes.Num; i++)
         {
             if (!isActiveReel((eReelTypes)i))
             {
@@ -886,9 +885,9 @@ public class Jackpot : MonoBehaviour
             pattern = DebugMenuSlot.ForceSlotPattern1;
         }
 		
-		DataTable.eSlotPattern[] pattern_array = new DataTable.eSlotPattern[3];
+		DataTable.eSlotPattern[] pattern_array = new DataTable.eSlotPattern[(int)eReelTypes.Num];
 		
-		for(int i = 0; i < 3; ++i)
+		for(int i = 0; i < (int)eReelTypes.Num; ++i)
 		{
 			pattern_array[i] = pattern;
 		}
@@ -900,7 +899,7 @@ public class Jackpot : MonoBehaviour
             // pool, and one of the other two is drawn from the remaining six. So at least two
             // reels always differ. This assumes enum values 0 to 6 are exactly the slot 1 keys.
             var miss_list = new List<DataTable.eSlotPattern>();
-            for (int i = 0; i < 7;++i )
+            for (int i = 0; i < (int)DataTable.eSlotPattern.Pattern01_Num;++i )
             {
                 miss_list.Add((DataTable.eSlotPattern)i);
             }
@@ -928,7 +927,7 @@ public class Jackpot : MonoBehaviour
 		// 回転の結果を決定済み
 		
 		// 回転を開始
-		for (int i = 0; i < 3;++i)
+		for (int i = 0; i < (int)eReelTypes.Num;++i)
 		{
             float target_angle_x = SlotReelPattern1[pattern_array[i]];
             Vector3 target = new Vector3(target_angle_x, 0f, 0f);
@@ -936,7 +935,7 @@ public class Jackpot : MonoBehaviour
 		}
         
 
-        if (!isPause() && !SoundPlayer.Instance.isPlaying(eAudio.SE, 3))
+        if (!isPause() && !SoundPlayer.Instance.isPlaying(eAudio.SE, (int)eSEAudio.Loop2))
         {
             SoundPlayer.Instance.playSEDefault(eSE.SE_016_reel,eSEAudio.Loop2);
         }
@@ -988,9 +987,9 @@ public class Jackpot : MonoBehaviour
         }
 
 
-        eStage nowStage_ = PinballParameter.Instance.getStageNum();
+        eStage nowStage = PinballParameter.Instance.getStageNum();
         // The reels wait until every spring on the current stage is inactive.
-        Spring[] springs = PinballResource.Instance.getStage(nowStage_).GetComponentsInChildren<Spring>(true);
+        Spring[] springs = PinballResource.Instance.getStage(nowStage).GetComponentsInChildren<Spring>(true);
         foreach (var spring in springs)
         {
             while (spring.isActive())
@@ -1095,7 +1094,7 @@ public class Jackpot : MonoBehaviour
 
         // This fade is started on EventPlayer, so it keeps running even if this object's
         // coroutines stop.
-        EventPlayer.Instance.StartCoroutine(SoundPlayer.Instance.stop(3, eAudio.SE, false, 1f, 0f, 2f, true));
+        EventPlayer.Instance.StartCoroutine(SoundPlayer.Instance.stop((int)eSEAudio.Loop2, eAudio.SE, false, 1f, 0f, 2f, true));
         yield return StartCoroutine(closeAllNormalShatter());
 
 		// キャンセル判定
@@ -1206,7 +1205,7 @@ public class Jackpot : MonoBehaviour
 
 
         if (!isPause() &&
-            !SoundPlayer.Instance.isPlaying(eAudio.SE, 3))
+            !SoundPlayer.Instance.isPlaying(eAudio.SE, (int)eSEAudio.Loop2))
         {
             SoundPlayer.Instance.playSEDefault(eSE.SE_016_reel, eSEAudio.Loop2);
         }
@@ -1219,10 +1218,10 @@ public class Jackpot : MonoBehaviour
 
 
 		// 回転を開始
-		for (int i = 0; i < 3; ++i)
+		for (int i = 0; i < (int)eReelTypes.Num; ++i)
 		{
             // All three hole reels stop on the won face; a miss stops them on three different faces.
-            float target_angle_x = SlotReelPattern2[pattern == DataTable.eSlotPattern.Invalid ? DataTable.eSlotPattern.Pattern01_Num + i : pattern];
+            float target_angle_x = SlotReelPattern2[pattern == DataTable.eSlotPattern.Invalid ? DataTable.eSlotPattern.Ace_02 + i : pattern];
             Vector3 target = new Vector3(target_angle_x, 0f, 0f);
             StartCoroutine(reel(ReelHoleObj[i], target, target_angle_x));
 		}
@@ -1370,7 +1369,7 @@ public class Jackpot : MonoBehaviour
         }
 
         
-        EventPlayer.Instance.StartCoroutine(SoundPlayer.Instance.stop(3, eAudio.SE, false, 1f, 0f, 2f, true));
+        EventPlayer.Instance.StartCoroutine(SoundPlayer.Instance.stop((int)eSEAudio.Loop2, eAudio.SE, false, 1f, 0f, 2f, true));
 
         yield return StartCoroutine(closeAllNormalShatter());
 
@@ -1410,8 +1409,8 @@ public class Jackpot : MonoBehaviour
         float move_angle = start_speed;
         reel.action_ = ReelObject.eReelAction.Reel;
 
-        bool stop = true;
-        while (stop)
+        bool spinning = true;
+        while (spinning)
         {
             // 一時停止
             if (isPause())
@@ -1443,7 +1442,7 @@ public class Jackpot : MonoBehaviour
                     Quaternion target = Quaternion.Euler(target_vec);
                     reel.obj_.transform.rotation = Quaternion.Slerp(reel.obj_.transform.rotation, target, 1.0f);
                     reel.action_ = ReelObject.eReelAction.Wait;
-                    stop = false;
+                    spinning = false;
                 }
 
             }
@@ -1465,7 +1464,7 @@ public class Jackpot : MonoBehaviour
 
         yield return null;
         // Waits for channel 3 to fade out before the shutters move.
-        yield return EventPlayer.Instance.StartCoroutine(SoundPlayer.Instance.stop(3, eAudio.SE, false, 1f, 0f, 2f, false));
+        yield return EventPlayer.Instance.StartCoroutine(SoundPlayer.Instance.stop((int)eSEAudio.Loop2, eAudio.SE, false, 1f, 0f, 2f, false));
 
         // The shutters are only closed once no tween is running. setIdleLamp then re-arms all
         // three lamps.
@@ -1565,8 +1564,8 @@ public class Jackpot : MonoBehaviour
             case DataTable.eSlotPattern.Crocodile_01:
                 GlobalGameData.SetTrophyInGame(GlobalGameData.TrophyType.No_12);
                 break;    
-            // Pattern02_Num is used as a slot 1 face, at 308.57 degrees in the reel table.
-            case DataTable.eSlotPattern.Pattern02_Num:
+            // Marco_01 is used as a slot 1 face, at 308.57 degrees in the reel table.
+            case DataTable.eSlotPattern.Marco_01:
                 GlobalGameData.SetTrophyInGame(GlobalGameData.TrophyType.No_13);
                 break;
             default:

@@ -34,17 +34,17 @@ public class SlotLotteryData : MonoBehaviour {
 			// earlier bosses are cleared.
 			case eStage.Num1: {
 				//１章
-				if (!pinballParameter.getStageStatus(2).clear) {
+				if (!pinballParameter.getStageStatus((int)eStage.Num3).clear) {
 					//２章クリアしてない場合
 					if ( !isHole ) {
 						//通常レーン
 						return lotteryPattern01 (stage01_01_pattern01);
 					} else {
 						//ボスレーン
-						if (!pinballParameter.getStageStatus(0).clear) {
+						if (!pinballParameter.getStageStatus((int)eStage.Num1).clear) {
 							//２章ボス燃えるのを倒してない場合
-							return lotteryPattern02 (stage01_01_pattern02, pinballParameter.getStageStatus(0).killBossNum);
-						} else if (!pinballParameter.getStageStatus(1).clear) {
+							return lotteryPattern02 (stage01_01_pattern02, pinballParameter.getStageStatus((int)eStage.Num1).killBossNum);
+						} else if (!pinballParameter.getStageStatus((int)eStage.Num2).clear) {
 							//２章ボススノーのを倒してない場合
 							return lotteryPattern02 (stage01_01_pattern02, 3);
 						} else {
@@ -71,7 +71,7 @@ public class SlotLotteryData : MonoBehaviour {
 					return lotteryPattern01 (stage02_pattern01);
 				} else {
 					//ボスレーン
-					if (!pinballParameter.getStageStatus(1).clear) {
+					if (!pinballParameter.getStageStatus((int)eStage.Num2).clear) {
 						//２章ボススノーのを倒してない場合(防衛戦)
 						return lotteryPattern02 (stage02_pattern02, 0);
 					} else {
@@ -204,7 +204,7 @@ public class SlotLotteryData : MonoBehaviour {
 		}else{
 			percent += percentPattern[index].percent;
 			if( slotRnd < percent ) {
-				return DataTable.eSlotPattern.Pattern02_Num;
+				return DataTable.eSlotPattern.Marco_01;
 			}		
 		}
 		return DataTable.eSlotPattern.Invalid;
@@ -232,7 +232,7 @@ public class SlotLotteryData : MonoBehaviour {
 		DataTable.eSlotPattern.Buggy_02,
 		DataTable.eSlotPattern.WhiteBeard_02,
 		DataTable.eSlotPattern.Luffy_02,
-		DataTable.eSlotPattern.Pattern01_Num
+		DataTable.eSlotPattern.Ace_02
 		};
 
 

@@ -46,7 +46,7 @@ public class SlotTimer : ObjectBase {
 	bool		bPanelMove_;
 	float		baseShine;	// シェーディングパラメータバックアップ
 
-	private SlotTimerInfo[] slotTimer_ = new SlotTimerInfo[3];
+	private SlotTimerInfo[] slotTimer_ = new SlotTimerInfo[(int)eTimer.Max];
 	/// <summary>
 	/// Entries hold an eTimer index or -1 for empty.
 	/// </summary>
@@ -110,10 +110,10 @@ public class SlotTimer : ObjectBase {
 	void Update(){
 		if(DEBUG == true)
 		{
-			if(slotTimer_[2].seq == SEQ_NOUSE)
+			if(slotTimer_[(int)eTimer.Luffy].seq == SEQ_NOUSE)
 			{	// ラフィー
-				slotTimer_[2].time	= getBallData().RevertSizeTime;
-				slotTimer_[2].seq	= SEQ_SLIDE_IN;
+				slotTimer_[(int)eTimer.Luffy].time	= getBallData().RevertSizeTime;
+				slotTimer_[(int)eTimer.Luffy].seq	= SEQ_SLIDE_IN;
 				EffectStart( GameObject.Find("Ball_Luffy_0"));
 				startAceEffect();
 			}
@@ -131,13 +131,13 @@ public class SlotTimer : ObjectBase {
 			dt	= 0.0f;
 		}
 
-		int num = 0;
+		int noUseNum = 0;
 		for(int i = 0; i < (int)eTimer.Max; i++) 
 		{
 			switch(slotTimer_[i].seq)
 			{
 			case SEQ_NOUSE:
-				num++;
+				noUseNum++;
 				break;
 			case SEQ_SLIDE_IN:
 
@@ -208,7 +208,7 @@ public class SlotTimer : ObjectBase {
 			}
 
 			// 全部見えてなかったら消えて
-			if(num >= (int)eTimer.Max)
+			if(noUseNum >= (int)eTimer.Max)
 			{
 				gameObject.SetActiveRecursively(false);
 			}
@@ -311,11 +311,8 @@ public class SlotTimer : ObjectBase {
 	{
 		ball.Shine	= true;
 		// 点滅とする
-		float shinin;
 		// PingPong swings between 0 and 0.1 every 0.1 s, giving the flash.
-		shinin	= Mathf.Abs(Mathf.PingPong(Time.time,0.1f));
-
-		(ball as Ball).renderer.material.SetFloat("_Shininess", shinin);
+		ball.renderer.material.SetFloat("_Shininess", Mathf.Abs(Mathf.PingPong(Time.time,0.1f)));
 	}
 
 
@@ -328,8 +325,7 @@ public class SlotTimer : ObjectBase {
 		obj.renderer.material.SetFloat("_Shininess", baseShine);
 		obj.GetComponent<Ball>().Shine	= false;
 
-		Ball.eSize size = Ball.eSize.M;
-		obj.GetComponent<Ball>().setSize(size);
+		obj.GetComponent<Ball>().setSize(Ball.eSize.M);
 		Debug.Log ("Ball Size Down");
 	}
 
@@ -456,8 +452,7 @@ public class SlotTimer : ObjectBase {
 
 	private void stopAceEffect(){
 		Debug.LogWarning ("Slot Timer->stopAceEffect");
-		Ball	ball	= aceBall_;
-		ballSizeEffectStop(ball.gameObject);
+		ballSizeEffectStop(aceBall_.gameObject);
 			
 		// ピン表示解除
 		checkTimerDisp(eTimer.Ace);
@@ -529,9 +524,7 @@ public class SlotTimer : ObjectBase {
 	//SetPerform                                                  //
 	////////////////////////////////////////////////////////////////
 	private IEnumerator slotTest(){
-		DataTable           dataTbl_    = DataTable.Instance;
-
-		SlotEventInfo slot_info	= dataTbl_.Event.getSlotEvent(DataTable.eSlotPattern.Marco_01_Cutin);
+		SlotEventInfo slot_info	= DataTable.Instance.Event.getSlotEvent(DataTable.eSlotPattern.Marco_01_Cutin);
 		EventItems    events    = StageEventDatabase.Instance.getEvents(slot_info.EventKey);
 		yield return StartCoroutine(EventPlayer.Instance.startAutoEvent(events.getEvents()));
 	}
@@ -631,7 +624,7 @@ public class SlotTimer : ObjectBase {
 		}
 		for(int i = 0; i < (int)eTimer.Max; i++)
 		{
-			if(timerDisp_[1] == (int)i)
+			if(timerDisp_[1] == i)
 			{
 				timerDisp_[0]	= i;		// 表示
 				timerDisp_[1]	= -1;
@@ -648,7 +641,7 @@ public class SlotTimer : ObjectBase {
 		// takes the upper slot. A third panel overwrites slot [1] without moving the earlier one.
 		for(int i = 0; i < (int)eTimer.Max; i++)
 		{
-			if(timerDisp_[0] == (int)i)
+			if(timerDisp_[0] == i)
 			{
 				timerDisp_[1]	= i;	// 表示
 				slotTimer_[i].seq		= SEQ_DOWN;
