@@ -25,7 +25,7 @@ public class DataTable : MonoBehaviour
 				/// Defaults to three entries; the inspector-serialized length replaces that once
 				/// saved.
 				/// </summary>
-				public Vector2[] ExpandPos = new Vector2[3];
+				public Vector2[] ExpandPos = new Vector2[(int)eStage.Max];
 				public EventBallDisposeData[] EventDisposes;
 		}
 
@@ -46,7 +46,7 @@ public class DataTable : MonoBehaviour
 				/// <summary>
 				/// One entry per stage, three by default.
 				/// </summary>
-				public StageTransitionData[] StageData = new StageTransitionData[3];
+				public StageTransitionData[] StageData = new StageTransitionData[(int)eStage.Max];
 		}
 
 		[System.Serializable]
@@ -492,7 +492,7 @@ public class DataTable : MonoBehaviour
 		[SerializeField]
 		private CharaDisposePattern[] CharaDisposes;
 		[SerializeField]
-		private EnemyData[] EnemyDatas = new EnemyData[(int)eBoss.AkainuEx + 1 + 4];
+		private EnemyData[] EnemyDatas = new EnemyData[(int)eBoss.AkainuEx + 1 + OTHER_BOSS_ENEMY_MAX];
 		[SerializeField]
 		private StageInfo[] StageInfos;
 		[SerializeField]
@@ -556,7 +556,7 @@ public class DataTable : MonoBehaviour
 		[SerializeField]
 		private AkainuExData AkainuData;
 		[SerializeField]
-		private SwitchLampData[] LampDatas = new SwitchLampData[3];
+		private SwitchLampData[] LampDatas = new SwitchLampData[(int)eStage.Max];
 
 		/// <summary>
 		/// The order fixes which admiral getMarine3 returns for each index: 0, 1, 2.
@@ -960,8 +960,7 @@ public class DataTable : MonoBehaviour
 		/// </summary>
 		public StageInfo getStageInfo (eStage stage)
 		{
-				int index = (int)stage;
-				return StageInfos [index];
+				return StageInfos [(int)stage];
 		}
 
 		public ObjectData getObjectData (eObject type)
@@ -1026,10 +1025,10 @@ public class DataTable : MonoBehaviour
 		/// フリッパーの回転情報引き渡し用公開関数
 		/// </summary>
 		/// <param name="stage">指定ステージ名</param>
-		/// <param name="large">
+		/// <param name="isLeft">
 		/// 指定ステージの左右どちらのフリッパーか
 		/// </param>
-		public FlipperData getFlipperData (string stage, bool large)
+		public FlipperData getFlipperData (string stage, bool isLeft)
 		{
 				int index = 0;
 		
@@ -1038,7 +1037,7 @@ public class DataTable : MonoBehaviour
 				// Substring.
 				switch (stage.Substring (0, 8)) {
 				case "Stage_01":
-						if (large) {
+						if (isLeft) {
 								index = 0;
 						} else {
 								index = 1;
@@ -1047,7 +1046,7 @@ public class DataTable : MonoBehaviour
 						break;
 			
 				case "Stage_02":
-						if (large) {
+						if (isLeft) {
 								index = 2;
 						} else {
 								index = 3;
@@ -1063,7 +1062,7 @@ public class DataTable : MonoBehaviour
 						break;
 				}
 
-				// An unmatched stage name falls back to index 0, the large Stage_01 flipper,
+				// An unmatched stage name falls back to index 0, the left Stage_01 flipper,
 				// without any warning.
 				return Flipper [index];
 		}

@@ -95,7 +95,7 @@ public class DebugMenuBall : DebugMenuBase {
 
 			// Ball slots 0 to 5 are checked; the first inactive one is launched, and nothing
 			// happens if all six are in play.
-			for(int i = 0; i < 6; i++) {
+			for(int i = 0; i < (int)eBall.MAX; i++) {
 				Ball ball = resources_.getBall((eBall)i);
 
 				// 使用中のボールかどうか

@@ -60,8 +60,8 @@ public class DebugMenuScore : DebugMenuBase {
 			parameter_.setScore(setValue);
 		}
 		// Capped at ten digits, 9,999,999,999.
-		if(setValue >= 9999999999L) {
-			setValue = 9999999999L;
+		if(setValue >= GlobalGameData.MaxScore) {
+			setValue = GlobalGameData.MaxScore;
 		}
 
 		// 現在のスコア加算値

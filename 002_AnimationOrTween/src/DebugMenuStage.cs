@@ -63,7 +63,6 @@ public class DebugMenuStage : DebugMenuBase
 		if( parameter_ == null )
 			return;
 
-		int cursor = (int)eItem.Unrivaled;
 		// 無敵.
 		if( isPressCenterButton( (int)eItem.Unrivaled ) )
 		{
@@ -119,10 +118,10 @@ public class DebugMenuStage : DebugMenuBase
 		}
 		
 		// ボールサイズ.
-		cursor = (int)size_;
-		// cursor is reused as the size index; the new size applies only on a center press.
-		varyInt( (int)eItem.BallSize, ref cursor, 1, 0, (int)Ball.eSize.Max - 1 );
-		size_ = (Ball.eSize)cursor;
+		int sizeIndex = (int)size_;
+		// The new size applies only on a center press.
+		varyInt( (int)eItem.BallSize, ref sizeIndex, 1, 0, (int)Ball.eSize.Max - 1 );
+		size_ = (Ball.eSize)sizeIndex;
 		if( isPressCenterButton( (int)eItem.BallSize ) )
 		{
 			Ball activeBall = PinballUtility.Instance.getActiveBall();
@@ -142,15 +141,15 @@ public class DebugMenuStage : DebugMenuBase
 		}
 
 		// ボールポーズ.
-		Ball ball_ = utility_.getActiveBall();
-		if( ball_ != null )
+		Ball pauseBall = utility_.getActiveBall();
+		if( pauseBall != null )
 		{
 			// Left calls pause(false) and right calls pause(true); the row shows the ball's pause
 			// count.
 			if( isPressLeftButton( (int)eItem.BallPause ) )
-				ball_.pause( false );
+				pauseBall.pause( false );
 			else if( isPressRightButton( (int)eItem.BallPause ) )
-				ball_.pause( true );
+				pauseBall.pause( true );
 		}
 	}
 
@@ -284,8 +283,8 @@ public class DebugMenuStage : DebugMenuBase
 		bTransition_ = true;
 		yield return EventPlayer.Instance.StartCoroutine( forceTransition( 2 ) );
 
-		EnemyBase[] bosses_ = resources_.getBossRoot().GetComponentsInChildren<EnemyBase>( true );
-		foreach( EnemyBase boss in bosses_ )
+		EnemyBase[] bosses = resources_.getBossRoot().GetComponentsInChildren<EnemyBase>( true );
+		foreach( EnemyBase boss in bosses )
 		{
 			// AkainuEx keeps its HP; every other boss is set to 0.
 			if( boss.getEnemyType() == DataTable.eEnemy.AkainuEx )
@@ -347,7 +346,7 @@ public class DebugMenuStage : DebugMenuBase
 				yield return 0;
 
 			// トランジションから遷移するのを待つ.
-			PhaseMng.ePhase nextPhase = (PhaseMng.ePhase)(1 + i + 1);
+			PhaseMng.ePhase nextPhase = (PhaseMng.ePhase)((int)PhaseMng.ePhase.Stage1 + i + 1);
 			while( PhaseMng.Instance.getCurrentPhase().getPhaseType() != nextPhase )
 				yield return 0;
 

@@ -39,7 +39,7 @@ public class OtherCharaData : MonoBehaviour {
     public void bind() {
         // Only stage indices 0 to 2 are mapped, matching the three keys created in the
         // constructor. Calling bind twice adds every entry again.
-        for (int i = 0; i < 3; ++i) {
+        for (int i = 0; i < (int)eStage.Max; ++i) {
             foreach (OtherCharaInfo info in CharaInfos) {
                 if ((int)info.Stage == i) {
                     otherCharaDic_[(eStage)i].Add(info.Type);

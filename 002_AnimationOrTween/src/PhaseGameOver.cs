@@ -53,7 +53,7 @@ public class PhaseGameOver : PhaseBase
 
 		EventItems events;
 		// The cut-in chosen depends on whether stage 3's status (index 2) is cleared.
-		if(!PinballParameter.Instance.getStageStatus(2).clear) {
+		if(!PinballParameter.Instance.getStageStatus((int)eStage.Num3).clear) {
 			events = StageEventDatabase.Instance.getEvents("Cutin10");
 		}
 		else {

@@ -42,8 +42,7 @@ public class PhaseStage1 : PhaseStageBase
 			}
 		}
 
-		PinballResource Pr = PinballResource.Instance;
-		marco = (CharaMarco)Pr.getCharaRoot(DataTable.eChara.Marco);
+		marco = (CharaMarco)PinballResource.Instance.getCharaRoot(DataTable.eChara.Marco);
 
 		firing_ = GameObject.Find("Rack").GetComponent<Firing>();
 		
@@ -63,7 +62,7 @@ public class PhaseStage1 : PhaseStageBase
 	{
 		firing_.reset();
 		
-		bool bRetry_ = false;
+		bool bRetry = false;
 		
 		if(PhaseMng.Instance.getPrevPhase() == PhaseMng.ePhase.Begin) {
 			yield return StartCoroutine(firing(true));
@@ -79,7 +78,7 @@ public class PhaseStage1 : PhaseStageBase
 		while(result_ == eResult.Play)
 		{
 			// リトライ判定
-			if(bRetry_) {
+			if(bRetry) {
 				// Waits for the ball to be unpaused before it is reset to the start position.
 				while(ball_.isPause()) {
 					yield return null;
@@ -91,7 +90,7 @@ public class PhaseStage1 : PhaseStageBase
 				ball_.transform.localPosition = dataTbl_.getBall().StartPosition;
 				yield return StartCoroutine(firing(true));
 
-				bRetry_ = false;
+				bRetry = false;
 			}
 			
 			// 赤犬のステージでなければ
@@ -122,7 +121,7 @@ public class PhaseStage1 : PhaseStageBase
 							
 							parameter_.addRetryNum(-1);
 							
-							bRetry_ = true;
+							bRetry = true;
 						}
 						else {
 							// ゲームオーバー
@@ -256,7 +255,7 @@ public class PhaseStage1 : PhaseStageBase
 		ball_ = resource_.getBall(eBall.Ace);
 		ball_.gameObject.SetActiveRecursively(true);
 
-		DataTable.StageTransitionData stage_data = trans_data.StageData[0];
+		DataTable.StageTransitionData stage_data = trans_data.StageData[(int)eStage.Num1];
 		ball_.transform.position = new Vector3(stage_data.StartPosition.x, stage_data.StartPosition.y, ball_.transform.position.z);
 		ball_.rigidbody.velocity = new Vector3(stage_data.Power.x, stage_data.Power.y, 0.0f);
 		

@@ -20,8 +20,7 @@ public class PhaseStage2 : PhaseStageBase
 	{
 		Debug.Log( "PhaseStage2 Setup" );
 
-		PinballResource instance = PinballResource.Instance;
-		marco = (CharaMarco)instance.getCharaRoot( DataTable.eChara.Marco );
+		marco = (CharaMarco)PinballResource.Instance.getCharaRoot( DataTable.eChara.Marco );
 
 		setup();
 
@@ -112,10 +111,10 @@ public class PhaseStage2 : PhaseStageBase
 	/// <returns>true:全員撃破 false:残っている</returns>
 	private bool isAllKill()
 	{
-		for( int index = 0; index < 3; ++index )
+		for( int index = 0; index < DataTable.MARINE_BOSS_MAX; ++index )
 		{
-			DataTable.eEnemy eEnemy = dataTbl_.getMarine3(index);
-			if( resource_.getBossRoot (eEnemy).getHP() > 0 ) {
+			DataTable.eEnemy enemy = dataTbl_.getMarine3(index);
+			if( resource_.getBossRoot (enemy).getHP() > 0 ) {
 				return false;
 			}
 		}

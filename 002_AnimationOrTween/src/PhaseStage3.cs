@@ -20,8 +20,7 @@ public class PhaseStage3 : PhaseStageBase
 	{
 		setup();
 
-		PinballResource instance = PinballResource.Instance;
-		marco = (CharaMarco)instance.getCharaRoot( DataTable.eChara.Marco );
+		marco = (CharaMarco)PinballResource.Instance.getCharaRoot( DataTable.eChara.Marco );
 
 		slotTimer = PinballResource.Instance.getSlotTimer();
 		slotTimer.restart();
@@ -166,7 +165,7 @@ public class PhaseStage3 : PhaseStageBase
 		utility_.allCannonPause( true );
 
 		// ボス指定変更
-		parameter_.getStageStatus( 0 ).bossIndex++;
+		parameter_.getStageStatus( (int)eStage.Num1 ).bossIndex++;
 
 		result_ = eResult.Clear;
 

@@ -57,7 +57,7 @@ public abstract class PhaseStageBase : PhaseBase
 		}
 		
 		result_ = eResult.Play;
-		utility_.setNextStageLamp(stage_, parameter_.getStageStatus((int)stage_).clear && !parameter_.getStageStatus(2).clear);
+		utility_.setNextStageLamp(stage_, parameter_.getStageStatus((int)stage_).clear && !parameter_.getStageStatus((int)eStage.Num3).clear);
 	}
 
 	protected virtual void OnDestroy() {

@@ -77,8 +77,8 @@ public class PhaseTransition : PhaseBase
         {
             // Stage 3 has a help button whose targets are turned back on before the stage is
             // hidden.
-            GameObject U_Switch_04 = GameObject.Find("switch_03");
-            U_Switch_04.GetComponentInChildren<HelpButton>().ButtonReset();
+            GameObject helpSwitch = GameObject.Find("switch_03");
+            helpSwitch.GetComponentInChildren<HelpButton>().ButtonReset();
         }
         Cannon[] cannons = resource_.getStage(nowStage_).GetComponentsInChildren<Cannon>();
         foreach (Cannon cannon in cannons)
@@ -87,8 +87,8 @@ public class PhaseTransition : PhaseBase
         }
         // Inactive springs are included so that a ball held by a hidden spring is still released
         // from pause.
-        Spring[] springs_ = resource_.getStage(nowStage_).GetComponentsInChildren<Spring>(true);
-        foreach (Spring spring in springs_)
+        Spring[] springs = resource_.getStage(nowStage_).GetComponentsInChildren<Spring>(true);
+        foreach (Spring spring in springs)
         {
             spring.Reset();
         }
@@ -107,8 +107,8 @@ public class PhaseTransition : PhaseBase
         resource_.getEnemyRoot().SetActiveRecursively(false);
         resource_.getBossRoot().SetActiveRecursively(false);
 
-        Bullet[] bullets_ = resource_.getBullet().GetComponentsInChildren<Bullet>(true);
-        foreach (Bullet bullet in bullets_)
+        Bullet[] bullets = resource_.getBullet().GetComponentsInChildren<Bullet>(true);
+        foreach (Bullet bullet in bullets)
         {
             bullet.BulletDestroy();
         }
@@ -158,20 +158,19 @@ public class PhaseTransition : PhaseBase
         // is activated, because GameObject.Find only returns active objects.
         if (stage_info.clear && nextStage_ != eStage.Num3)
         {
-            GameObject obj = GameObject.Find("Wall");
-            obj.SetActiveRecursively(false);
+            GameObject.Find("Wall").SetActiveRecursively(false);
         }
 
-        Spring[] springs_ = resource_.getStage(nextStage_).GetComponentsInChildren<Spring>(true);
-        foreach (Spring spring in springs_)
+        Spring[] springs = resource_.getStage(nextStage_).GetComponentsInChildren<Spring>(true);
+        foreach (Spring spring in springs)
         {
             spring.restart();
         }
         // The enemy pattern is picked by the stage's bossIndex and decides both the enemy layout
         // and which boss is set up.
-        DataTable.eEnemyPattern level =
+        DataTable.eEnemyPattern pattern =
             nextStageInfo_.Patterns[stage_info.bossIndex];
-        utility_.setupEnemyDispose(level);
+        utility_.setupEnemyDispose(pattern);
         Jackpot jackpot = resource_.getJackpot(nextStage_);
         if (jackpot)
         {
@@ -207,17 +206,17 @@ public class PhaseTransition : PhaseBase
 
         if (bStage1_2_)
         {
-            DataTable.eEnemy bossEnemy = dataTbl_.getBoss(level);
+            DataTable.eEnemy bossEnemy = dataTbl_.getBoss(pattern);
             utility_.setupBossDispose(bossEnemy, false);
             // 蟹が暗転中にバトル背景を使用するので マテリアル変更する
-            MeshRenderer[] meshRenderer = resource_.getStage(nextStage_).GetComponentsInChildren<MeshRenderer>(true);
-            foreach (MeshRenderer material in meshRenderer)
+            MeshRenderer[] meshRenderers = resource_.getStage(nextStage_).GetComponentsInChildren<MeshRenderer>(true);
+            foreach (MeshRenderer meshRenderer in meshRenderers)
             {
                 // Every stage material whose name contains "stage" is swapped for the 1-2
                 // material, so the crab can use the battle background during the blackout.
-                if (material.sharedMaterial.name.Contains("stage"))
+                if (meshRenderer.sharedMaterial.name.Contains("stage"))
                 {
-                    material.sharedMaterial = resource_.getStage1_2Mat();
+                    meshRenderer.sharedMaterial = resource_.getStage1_2Mat();
                 }
             }
 
@@ -238,7 +237,7 @@ public class PhaseTransition : PhaseBase
                     else
                     {
                         utility_.setupBossDispose(
-                            dataTbl_.getBoss(level));
+                            dataTbl_.getBoss(pattern));
                     }
             }
 
@@ -261,8 +260,8 @@ public class PhaseTransition : PhaseBase
     private IEnumerator execute()
     {
         utility_.allPause(true);
-        List<Ball> _balls = parameter_.getTransBall();
-        foreach (Ball ball in _balls)
+        List<Ball> balls = parameter_.getTransBall();
+        foreach (Ball ball in balls)
         {
             // Carried balls are reset to medium size and hidden so that they don't show during
             // teardown.
@@ -319,7 +318,7 @@ public class PhaseTransition : PhaseBase
             }
 
             //ボールを落とす
-            foreach (Ball ball in _balls)
+            foreach (Ball ball in balls)
             {
                 Vector3 pos = ball.gameObject.transform.position;
                 ball.gameObject.SetActiveRecursively(true);
@@ -335,7 +334,7 @@ public class PhaseTransition : PhaseBase
                     nextStageData_.Power.y,
                     0.0f);
             }
-            foreach (Ball ball in _balls)
+            foreach (Ball ball in balls)
             {
                 // Each ball waits until it rises above FreeLine, and only then gets the fall
                 // force. Balls are handled one after another, so a later ball is checked only once
@@ -357,7 +356,7 @@ public class PhaseTransition : PhaseBase
             // ボスステ遷移時のボール移動
             if (bStage1_2_ == false)
             {
-                foreach (Ball ball in _balls)
+                foreach (Ball ball in balls)
                 {
                     Vector3 pos = ball.gameObject.transform.position;
                     ball.gameObject.SetActiveRecursively(true);
@@ -397,7 +396,7 @@ public class PhaseTransition : PhaseBase
         parameter_.clearTransBall();
         // The phase index is the stage index plus one. This depends on the ordering of the ePhase
         // enum.
-        PhaseMng.ePhase phase = (PhaseMng.ePhase)(1 + (int)nextStage_);
+        PhaseMng.ePhase phase = (PhaseMng.ePhase)((int)PhaseMng.ePhase.Stage1 + (int)nextStage_);
         // The next phase is computed before changeStage, because nextStage_ is cached and does not
         // depend on the change.
         parameter_.changeStage();

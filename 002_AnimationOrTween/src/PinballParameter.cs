@@ -31,7 +31,7 @@ public class PinballParameter : MonoBehaviour
 	private bool bOpenDialog_ = false;
 
 	[SerializeField]
-	private StageStatus []			stageStatus_ = new StageStatus[3];
+	private StageStatus []			stageStatus_ = new StageStatus[(int)eStage.Max];
 
 	private bool		bSlot_ = false;
 
@@ -137,7 +137,7 @@ public class PinballParameter : MonoBehaviour
 
 			// This replaces any serialized stage status with fresh defaults. There are exactly
 			// three stages, numbered 0 to 2.
-			for(int i = 0; i < 3; ++i) {
+			for(int i = 0; i < (int)eStage.Max; ++i) {
 				stageStatus_[i] = new StageStatus();
 			}
         } else {
@@ -157,7 +157,7 @@ public class PinballParameter : MonoBehaviour
 	/// </summary>
 	public StageStatus getStageStatus(int stage)
 	{
-		if(stage < 0 || 3 <= stage) {
+		if(stage < 0 || (int)eStage.Max <= stage) {
 			Debug.LogWarning("Invalid StageStatus : "+stage);
 			return null;
 		}
@@ -177,8 +177,8 @@ public class PinballParameter : MonoBehaviour
     public void addScore (int value)
     {
         score_ += (ulong)value;
-        if (score_ >= 9999999999) {
-            score_ = 9999999999;
+        if (score_ >= GlobalGameData.MaxScore) {
+            score_ = GlobalGameData.MaxScore;
         }
         if (score_ > GlobalGameData.instance.m_Score)
         {
@@ -192,9 +192,9 @@ public class PinballParameter : MonoBehaviour
     public void setScore(ulong score)
     {
         score_ = score;
-        if (score_ >= 9999999999)
+        if (score_ >= GlobalGameData.MaxScore)
         {
-            score_ = 9999999999;
+            score_ = GlobalGameData.MaxScore;
         }
         if (score_ > GlobalGameData.instance.m_Score)
         {
@@ -330,7 +330,7 @@ public class PinballParameter : MonoBehaviour
 	/// </summary>
 	public bool isStage1_2()
 	{
-		if(stageStatus_[2].clear == true && stage_ == 0	) {
+		if(stageStatus_[(int)eStage.Num3].clear == true && stage_ == (int)eStage.Num1	) {
 			return true;
 		}
 

@@ -14,9 +14,9 @@ public class PinballResource : MonoBehaviour {
 	private GameObject bulletRoot_;
 	private Dictionary<eBall,Ball> ballDic_ = new Dictionary<eBall,Ball>();
 	private GameObject[] enemyTypeRoots_= new GameObject[DataTable.OTHER_BOSS_ENEMY_MAX];
-	private GameObject[] otherCharas_ = new GameObject[2];
-	private EnemyBase[] bossTypes_ = new EnemyBase[9];
-	private CharaBase[] charaTypes_ = new CharaBase[7];
+	private GameObject[] otherCharas_ = new GameObject[(int)OtherCharaData.eOtherChara.Max];
+	private EnemyBase[] bossTypes_ = new EnemyBase[(int)DataTable.eBoss.Num];
+	private CharaBase[] charaTypes_ = new CharaBase[(int)DataTable.eChara.Num];
 	private Dictionary<DataTable.eEnemy,GameObject> hpDic_ = new Dictionary<DataTable.eEnemy,GameObject>();
 	private Dictionary<eBullet,Bullet> bulletDic_ = new Dictionary<eBullet,Bullet>();
 	private BackKeyMenu backKeyMenu_;
@@ -28,19 +28,19 @@ public class PinballResource : MonoBehaviour {
 	private GameObject stageRoot_;
 
 	//Stage毎のプレファブ
-	private GameObject[] stages_ = new GameObject[3];
+	private GameObject[] stages_ = new GameObject[(int)eStage.Max];
 	//Jackpot毎のプレファブ
-	private Jackpot[] jackpots_ = new Jackpot[3];
+	private Jackpot[] jackpots_ = new Jackpot[(int)eStage.Max];
 
-	private Hole[] holes_ = new Hole[3];
+	private Hole[] holes_ = new Hole[(int)eStage.Max];
 
 	private GameObject hitEffectRoot_;
 	private GameObject scoreEffectRoot_;
 
 	private UICamera uiCamera_;
 	private Camera persCamera_;
-	private BonusLogo[] bonusLogos_ = new BonusLogo[2];
-	private ShutterClose[] shutterClose_ = new ShutterClose[2];
+	private BonusLogo[] bonusLogos_ = new BonusLogo[(int)BonusLogo.eBonus.Max];
+	private ShutterClose[] shutterClose_ = new ShutterClose[(int)ShutterClose.eClose.MAX];
 	private Material stage1_2Mat_;
 	private SlotTimer m_SlotTimer;
 
@@ -119,9 +119,9 @@ public class PinballResource : MonoBehaviour {
 			// Only the single character after the last underscore is read, so a child named
 			// "Ball_3" maps to eBall value 3 and only values 0 to 9 can be expressed; a name
 			// without a digit there makes int.Parse throw and stops the rest of the binding.
-			int m = int.Parse(ball.name.Substring(ball.name.LastIndexOf("_") + 1,1));
+			int ballNo = int.Parse(ball.name.Substring(ball.name.LastIndexOf("_") + 1,1));
 			// A later child with the same trailing digit overwrites the earlier entry.
-			ballDic_[(eBall)m] = ball;
+			ballDic_[(eBall)ballNo] = ball;
 		}
 	}
 	public Ball getBall(eBall type){
@@ -135,10 +135,9 @@ public class PinballResource : MonoBehaviour {
 		return ballRoot_;
 	}
 	public void bindChara(DataTable.eChara type,GameObject obj){
-		int t = (int)type;
 		// Stores the CharaBase component, not the object, so an object without one leaves a null
 		// slot.
-		charaTypes_[t] = obj.GetComponent<CharaBase>();
+		charaTypes_[(int)type] = obj.GetComponent<CharaBase>();
 	}
 	public void bindChara(GameObject root){
 		charaRoot_ = root;
@@ -150,26 +149,23 @@ public class PinballResource : MonoBehaviour {
 			Debug.LogWarning("Not Repop Enemt : " + type);
 			return;
 		}
-		int t = (int)type;
-		enemyTypeRoots_[t] = root;
+		enemyTypeRoots_[(int)type] = root;
 	}
 	public void bindEnemy(GameObject root){
 		enemyRoot_ = root;
 	}
 	public void bindOtherChara(OtherCharaData.eOtherChara type,GameObject obj){
-		int t = (int)type;
-		otherCharas_[t] = obj;
+		otherCharas_[(int)type] = obj;
 	}
 	public void bindBoss(DataTable.eEnemy type,GameObject obj){
 		if((int)type < DataTable.OTHER_BOSS_ENEMY_MAX){
 			Debug.LogWarning("Not Boss : " + type);
 			return;
 		}
-		int t = (int)type;
 		// Bosses sit after the regular enemies in eEnemy, so the slot is the value minus
 		// OTHER_BOSS_ENEMY_MAX; with a max of 10, value 12 goes to slot 2. The array holds 9
 		// bosses.
-		bossTypes_[t-DataTable.OTHER_BOSS_ENEMY_MAX] = obj.GetComponent<EnemyBase>();
+		bossTypes_[(int)type-DataTable.OTHER_BOSS_ENEMY_MAX] = obj.GetComponent<EnemyBase>();
 	}
 	public void bindBoss(GameObject root){
 		bossRoot_ = root;
@@ -188,8 +184,8 @@ public class PinballResource : MonoBehaviour {
 			}
 			// Same naming rule as balls: "Bullet_2" maps to eBullet value 2, one digit only, and a
 			// later duplicate replaces the earlier one.
-			int m = int.Parse(bullet.name.Substring(bullet.name.LastIndexOf("_") + 1, 1));
-			bulletDic_[(eBullet)m] = bullet;
+			int bulletNo = int.Parse(bullet.name.Substring(bullet.name.LastIndexOf("_") + 1, 1));
+			bulletDic_[(eBullet)bulletNo] = bullet;
 		}
 	}
 	public void bindHPGauge(DataTable.eEnemy boss,GameObject root){
@@ -217,8 +213,7 @@ public class PinballResource : MonoBehaviour {
 	/// Indexes use the enum value directly; stages, jackpots and holes each hold three entries.
 	/// </summary>
 	public void bindStage(eStage stage,GameObject root){
-		int t = (int)stage;
-		stages_[t] = root;
+		stages_[(int)stage] = root;
 	}
 	public void bindStage(GameObject root){
 		stageRoot_ = root;
@@ -251,15 +246,13 @@ public class PinballResource : MonoBehaviour {
 			Debug.LogWarning("Not Boss : " + type);
 			return null;
 		}
-		int t =(int)type;
-		return bossTypes_[t-DataTable.OTHER_BOSS_ENEMY_MAX];
+		return bossTypes_[(int)type-DataTable.OTHER_BOSS_ENEMY_MAX];
 	}
 	public GameObject getBossRoot(){
 		return bossRoot_;
 	}
 	public CharaBase getCharaRoot(DataTable.eChara type){
-		int t = (int)type;
-		return charaTypes_[t];
+		return charaTypes_[(int)type];
 	}
 	public GameObject getCharaRoot(){
 		return charaRoot_;
@@ -273,8 +266,7 @@ public class PinballResource : MonoBehaviour {
 	}
 
 	public GameObject getStage(eStage stage){
-		int t = (int)stage;
-		return stages_[t];
+		return stages_[(int)stage];
 	}
 	public GameObject getStage(){
 		return stageRoot_;
@@ -318,9 +310,9 @@ public class PinballResource : MonoBehaviour {
 		return backKeyMenu_;
 	}
 
-	public void bindSlotTimer(SlotTimer p)
+	public void bindSlotTimer(SlotTimer slotTimer)
 	{
-		m_SlotTimer = p;
+		m_SlotTimer = slotTimer;
 	}
 
 	public SlotTimer getSlotTimer()

@@ -67,8 +67,8 @@ public class PinballUtility : MonoBehaviour
 	public void addBallPause(bool bPause){
 		// Looks up the "AddBall" object by name on every call; renaming it in the scene breaks
 		// pausing.
-		GameObject stage = GameObject.Find("AddBall");
-		EventAddBall addball = stage.GetComponent<EventAddBall>();
+		GameObject addBallObj = GameObject.Find("AddBall");
+		EventAddBall addball = addBallObj.GetComponent<EventAddBall>();
 		addball.pause(bPause);
 	}
 
@@ -82,16 +82,16 @@ public class PinballUtility : MonoBehaviour
 	public void pauseBonusAnime(bool bPause){
 		// Covers only the first two values of each enum; any later bonus or shutter value is not
 		// paused.
-		for(int i=0;i<2;++i){
-			PauseObject kari_menu = PinballResource.Instance.getBonusObj((BonusLogo.eBonus)i).GetComponent<PauseObject>();
-			kari_menu.pause(bPause);
+		for(int i=0;i<(int)BonusLogo.eBonus.Max;++i){
+			PauseObject bonusPause = PinballResource.Instance.getBonusObj((BonusLogo.eBonus)i).GetComponent<PauseObject>();
+			bonusPause.pause(bPause);
 		}
 	}
 
 	public void pauseShutterCloseAnime(bool bPause){
-		for(int i=0;i<2;++i){
-			PauseObject kari_menu = PinballResource.Instance.getShutterObj((ShutterClose.eClose)i).GetComponent<PauseObject>();
-			kari_menu.pause(bPause);
+		for(int i=0;i<(int)ShutterClose.eClose.MAX;++i){
+			PauseObject shutterPause = PinballResource.Instance.getShutterObj((ShutterClose.eClose)i).GetComponent<PauseObject>();
+			shutterPause.pause(bPause);
 		}
 	}
 
@@ -109,7 +109,7 @@ public class PinballUtility : MonoBehaviour
 	public void allBallPause(bool bPause){
 		// Six ball slots are assumed everywhere in this class; every eBall value from 0 to 5 must
 		// resolve to a Ball.
-		for(int i=0;i<6;++i){
+		for(int i=0;i<(int)eBall.MAX;++i){
 			Ball ball = PinballResource.Instance.getBall((eBall)i);
 			ball.pause(bPause);
 		}
@@ -227,7 +227,7 @@ public class PinballUtility : MonoBehaviour
 
 	//有効なボールのオブジェクトリストを返す
 	public void getActiveBall(ref List<Ball> balls){
-		for(int i=0;i<6;++i){
+		for(int i=0;i<(int)eBall.MAX;++i){
 			Ball ball = PinballResource.Instance.getBall((eBall)i);
 			if(ball.gameObject.active){
 				balls.Add(ball);
@@ -237,7 +237,7 @@ public class PinballUtility : MonoBehaviour
 
 	//有効なボールオブジェクトを1つ返す
 	public Ball getActiveBall(){
-		for(int i=0;i<6;++i){
+		for(int i=0;i<(int)eBall.MAX;++i){
 			Ball ball = PinballResource.Instance.getBall((eBall)i);
 			if(ball.gameObject.active){
 				return ball;
@@ -249,7 +249,7 @@ public class PinballUtility : MonoBehaviour
 	//有効なボールの数を求める
 	public int getActiveBallNum(){
 		int ret = 0;
-		for(int i=0;i<6;++i){
+		for(int i=0;i<(int)eBall.MAX;++i){
 			Ball ball = PinballResource.Instance.getBall((eBall)i);
 			if(ball.gameObject.active){
 				ret++;
@@ -269,7 +269,7 @@ public class PinballUtility : MonoBehaviour
 	/// </summary>
 	public IEnumerator increaseBall(int addNum){
 		int count = 0;
-		for(int i=0;i<6;++i){
+		for(int i=0;i<(int)eBall.MAX;++i){
 			Ball ball = PinballResource.Instance.getBall((eBall)i);
 			if(ball.gameObject.active) continue;
 			count++;
@@ -291,7 +291,7 @@ public class PinballUtility : MonoBehaviour
         int ball_num = 0;
         Ball overBall = null;
 
-        for (int i = 0; i < 6; ++i) {
+        for (int i = 0; i < (int)eBall.MAX; ++i) {
             Ball ball = PinballResource.Instance.getBall((eBall)i);
             if (!ball.gameObject.active) continue;
 
@@ -319,7 +319,7 @@ public class PinballUtility : MonoBehaviour
 	public bool isStageClear(ref Ball transBall){
 		bool ret = false;
 		
-		for(int i=0;i<6;++i){
+		for(int i=0;i<(int)eBall.MAX;++i){
 			Ball ball = PinballResource.Instance.getBall((eBall)i);
 			if(!ball.gameObject.active) continue;
 
@@ -508,18 +508,16 @@ public class PinballUtility : MonoBehaviour
     //タッチしているかどうか調べる
     public bool getTouchButton(int index) {
 
-        int num = Input.touchCount;
-
         //タッチ数不足
-        if (num <= index) {
+        if (Input.touchCount <= index) {
             return false;
         }
 
-        Touch tt = Input.GetTouch(index);
+        Touch touch = Input.GetTouch(index);
         // Holding means Stationary or Moved; the Began frame is reported only by
         // getTouchButtonDown.
-        if ((tt.phase != TouchPhase.Stationary) &&
-            (tt.phase != TouchPhase.Moved)) {
+        if ((touch.phase != TouchPhase.Stationary) &&
+            (touch.phase != TouchPhase.Moved)) {
             return false;
         }
 
@@ -528,15 +526,13 @@ public class PinballUtility : MonoBehaviour
 
     //タッチを離した瞬間
     public bool getTouchButtonUp(int index) {
-        int num = Input.touchCount;
-
-        if (num <= index) {
+        if (Input.touchCount <= index) {
             return false;
         }
 
-        Touch tt = Input.GetTouch(index);
-        if ((tt.phase != TouchPhase.Ended) &&
-            (tt.phase != TouchPhase.Canceled)) {
+        Touch touch = Input.GetTouch(index);
+        if ((touch.phase != TouchPhase.Ended) &&
+            (touch.phase != TouchPhase.Canceled)) {
             return false;
         }
 
@@ -545,14 +541,12 @@ public class PinballUtility : MonoBehaviour
 
     //タッチした瞬間
     public bool getTouchButtonDown(int index) {
-        int num = Input.touchCount;
-
-        if (num <= index) {
+        if (Input.touchCount <= index) {
             return false;
         }
 
-        Touch tt = Input.GetTouch(index);
-        if (tt.phase != TouchPhase.Began) {
+        Touch touch = Input.GetTouch(index);
+        if (touch.phase != TouchPhase.Began) {
             return false;
         }
 
@@ -678,18 +672,18 @@ public class PinballUtility : MonoBehaviour
     }
 
     private void addDamageEnemies(EnemyBase[] enemies, int damage) {
-        foreach (EnemyBase boss in enemies) {
+        foreach (EnemyBase enemy in enemies) {
             // Enemies that are fading are skipped, so they cannot be hit twice during a death
             // fade. The bonus is added only on the hit that brings HP to zero or below.
-            if (boss.getHP() > 0&&!boss.isAlphaAnimation()) {
+            if (enemy.getHP() > 0&&!enemy.isAlphaAnimation()) {
                 SoundPlayer.Instance.playSEDefault(eSE.SE_006_hit,eSEAudio.OneShot1);
-                boss.addDamage(damage);
-                PinballParameter.Instance.addScore(boss.getScore());         
-            	ScoreEffect.Instance.GetMiniScore(boss.gameObject, boss.getScore(), false);
-				if(boss.getHP()<=0){
-					PinballParameter.Instance.addScore(boss.getBonusScore());
+                enemy.addDamage(damage);
+                PinballParameter.Instance.addScore(enemy.getScore());         
+            	ScoreEffect.Instance.GetMiniScore(enemy.gameObject, enemy.getScore(), false);
+				if(enemy.getHP()<=0){
+					PinballParameter.Instance.addScore(enemy.getBonusScore());
 				}
-                StartCoroutine(playHitEffect(boss.transform.position));
+                StartCoroutine(playHitEffect(enemy.transform.position));
             }
         }
     }

@@ -781,20 +781,20 @@ public class StagePart : PartBase {
 
 	public void createExplosion()
 	{
-		GameObject bullet = Utility.createObject("explosion_root", gameObject);
+		GameObject explosionRoot = Utility.createObject("explosion_root", gameObject);
 		for (int i = 0; i < DataTable.BULLET_MAX; i++) 
 		{
 			GameObject b = instantiate3dObject((int)eObject.Explosion);
 			b.name += "_"+i;
-			Utility.setParent(b, bullet.transform, false);
+			Utility.setParent(b, explosionRoot.transform, false);
 		}
-		resource_.bindExplosionRoot(bullet);
-		bullet.active = false;
+		resource_.bindExplosionRoot(explosionRoot);
+		explosionRoot.active = false;
 	}
 
 	public void createShoot()
 	{
-		GameObject bullet = Utility.createObject("shoot_root", gameObject);
+		GameObject shootRoot = Utility.createObject("shoot_root", gameObject);
 		for (int i = 0; i < DataTable.BULLET_MAX; i++) 
 		{
 			GameObject b = instantiate3dObject((int)eObject.Shoot);
@@ -803,10 +803,10 @@ public class StagePart : PartBase {
 			b.transform.FindChild("AS_spr_shoot").renderer.enabled = false;
 
 			b.name += "_"+i;
-			Utility.setParent(b, bullet.transform, false);
+			Utility.setParent(b, shootRoot.transform, false);
 		}
-		resource_.bindShootRoot(bullet);
-		bullet.active = false;
+		resource_.bindShootRoot(shootRoot);
+		shootRoot.active = false;
 	}
 
 	public void createHPGauge()
@@ -819,9 +819,9 @@ public class StagePart : PartBase {
 		for (int i = DataTable.OTHER_BOSS_ENEMY_MAX; i <= (int)DataTable.eEnemy.AkainuEx; i++) 
 		{
 			// One gauge per boss, with 0-based suffixes in boss order.
-			int num = i - DataTable.OTHER_BOSS_ENEMY_MAX;
+			int bossIndex = i - DataTable.OTHER_BOSS_ENEMY_MAX;
 			GameObject hp_gauge = instantiate3dObject((int)eObject.HPGauge);
-			hp_gauge.name += "_"+num;
+			hp_gauge.name += "_"+bossIndex;
 			Utility.setParent(hp_gauge, hp.transform, false);
 			resource_.bindHPGauge((DataTable.eEnemy)i, hp_gauge);
 		}

@@ -131,7 +131,7 @@ public class SwitchLampMng : MonoBehaviour
 
     // key, lamp paramater
     // 全灯時のステージランプスイッチON
-    LampParam[] enableLamps_ = new LampParam[ 3 ];
+    LampParam[] enableLamps_ = new LampParam[ (int)eStage.Max ];
 
     //----------------------------------------
     void Awake()
@@ -143,7 +143,7 @@ public class SwitchLampMng : MonoBehaviour
 
             PinballResource prs = PinballResource.Instance;
 
-            for (int i = 0; i < 3; i++)
+            for (int i = 0; i < (int)eStage.Max; i++)
             {
                 enableLamps_[i] = new LampParam();
 
