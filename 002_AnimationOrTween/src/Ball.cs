@@ -85,10 +85,10 @@ public class Ball : MonoBehaviour {
 			else
 				Physics.Raycast(transform.position + Vector3.back * 10.0f, Vector3.forward, out rayInfo, Mathf.Infinity, groundLayer_);
 			
-			Vector3 angle = transform.position;
+			Vector3 pos = transform.position;
 			// Puts the ball's back face on the ground so it rests on the surface.
-			angle.z = rayInfo.point.z - transform.localScale.z * 0.5f;
-			transform.position = angle;
+			pos.z = rayInfo.point.z - transform.localScale.z * 0.5f;
+			transform.position = pos;
 		}
 	}
 

@@ -19,15 +19,12 @@ public class BallSizeUp : MonoBehaviour {
 	}
 	
 	public void EffectStart(GameObject obj){
-		Ball.eSize	Sz = Ball.eSize.L;
-		
 		// Enlarging also moves the ball to a fixed local position.
 		obj.transform.localPosition = new Vector3(0, 10, -0.5f);
-		obj.GetComponent<Ball>().setSize(Sz);
+		obj.GetComponent<Ball>().setSize(Ball.eSize.L);
 	}
 	
 	public void EffectStop(GameObject obj){
-		Ball.eSize	Sz = Ball.eSize.M;
-		obj.GetComponent<Ball>().setSize(Sz);
+		obj.GetComponent<Ball>().setSize(Ball.eSize.M);
 	}
 }

@@ -43,9 +43,7 @@ public class Billboard : MonoBehaviour {
 	/// about its x axis; the x angle is then negated and y zeroed.
 	/// </summary>
 	private void billboard() { 
-		Camera target_ = PinballResource.Instance.getPersCamera();
-		
-		Vector3 targetVec = target_.transform.position;
+		Vector3 targetVec = PinballResource.Instance.getPersCamera().transform.position;
 		targetVec.x = transform.position.x;
 		transform.LookAt(targetVec);
 

@@ -10,7 +10,7 @@ public class Cannon : ObjectBase {
 	public DataTable.eCannon	CannonType;
 
 	private float		RebornTime;
-	private Bullet		Target;
+	private Bullet		bullet_;
 	private GameObject	Break;
 	private float		Firelate;
 	private int			HP;
@@ -29,7 +29,7 @@ public class Cannon : ObjectBase {
 		HP			= DataTable.Instance.getCannonData(CannonType).HP;
 		Speed	= DataTable.Instance.getCannonData(CannonType).BulletDatas.Speed;
 
-		Target	= GameObject.Find( DataTable.Instance.getCannonData(CannonType).Bullet ).GetComponent<Bullet>();
+		bullet_	= GameObject.Find( DataTable.Instance.getCannonData(CannonType).Bullet ).GetComponent<Bullet>();
 
 		Break	= GameObject.Find( name + "_break" );					// 壊れた台
 
@@ -40,8 +40,8 @@ public class Cannon : ObjectBase {
 		Shoot.gameObject.renderer.enabled	= false;
 		Shoot.enabled	= false;
 
-		Target.Effect	= GameObject.Find( DataTable.Instance.getCannonData(CannonType).Explosion ).GetComponentInChildren<Explosion>();
-		Target.Effect.Power = DataTable.Instance.getCannonData(CannonType).BulletDatas.AttackPower;
+		bullet_.Effect	= GameObject.Find( DataTable.Instance.getCannonData(CannonType).Explosion ).GetComponentInChildren<Explosion>();
+		bullet_.Effect.Power = DataTable.Instance.getCannonData(CannonType).BulletDatas.AttackPower;
 	}
 	
 	void Update () {
@@ -66,16 +66,16 @@ public class Cannon : ObjectBase {
 			}
 			// The bullet is reused: a new shot fires only once the previous bullet's collider is
 			// off, so Firelate can sit at or below zero until it is.
-			if(Firelate <= 0.0f && Target.collider.enabled == false)
+			if(Firelate <= 0.0f && bullet_.collider.enabled == false)
 			{
 				playAnime();
 				// Velocities are cleared before teleporting so the old shot's motion does not
 				// carry into the new one.
-				Target.rigidbody.velocity	= Vector3.zero;
-				Target.rigidbody.angularVelocity	= Vector3.zero;
-				Target.transform.position		= DataTable.Instance.getCannonData(CannonType).BulletDatas.StartPosition;
-				Target.transform.localEulerAngles	= DataTable.Instance.getCannonData(CannonType).BulletDatas.StartRotation;
-				Target.SendMessage( "BulletActive", Speed );
+				bullet_.rigidbody.velocity	= Vector3.zero;
+				bullet_.rigidbody.angularVelocity	= Vector3.zero;
+				bullet_.transform.position		= DataTable.Instance.getCannonData(CannonType).BulletDatas.StartPosition;
+				bullet_.transform.localEulerAngles	= DataTable.Instance.getCannonData(CannonType).BulletDatas.StartRotation;
+				bullet_.SendMessage( "BulletActive", Speed );
 				Firelate	= DataTable.Instance.getCannonData(CannonType).Firelate;
 			}
 		}

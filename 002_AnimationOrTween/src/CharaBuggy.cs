@@ -22,11 +22,11 @@ public class CharaBuggy : CharaBase
 	
 		Debug.Log( "disposes.Positions[0].x;" + disposes.Length);
 		// Index 5 of the dispose table sets this character's position.
-		Debug.Log("disposes[0].Positions[0].x:" + disposes[5].Positions[0]);
+		Debug.Log("disposes[0].Positions[0].x:" + disposes[(int)DataTable.eChara.Buggy].Positions[0]);
 
 		transform.localPosition =
-			new Vector3( disposes[ 5 ].Positions[ 0 ].x,
-			             disposes[ 5 ].Positions[ 0 ].y,
+			new Vector3( disposes[ (int)DataTable.eChara.Buggy ].Positions[ 0 ].x,
+			             disposes[ (int)DataTable.eChara.Buggy ].Positions[ 0 ].y,
 			             -2.0f );
 	}
 
@@ -55,8 +55,8 @@ public class CharaBuggy : CharaBase
 		DataTable.CharaDispose[] disposes = DataTable.Instance.getCharaDispose( CharaBase.pattern );
 		
 		transform.localPosition =
-			new Vector3( disposes[ 5 ].Positions[ 0 ].x,
-			             disposes[ 5 ].Positions[ 0 ].y,
+			new Vector3( disposes[ (int)DataTable.eChara.Buggy ].Positions[ 0 ].x,
+			             disposes[ (int)DataTable.eChara.Buggy ].Positions[ 0 ].y,
 			             -2.0f );
 
 		// アニメーションが終了したらバギー君状態に戻します

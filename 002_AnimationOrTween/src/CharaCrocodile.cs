@@ -14,8 +14,8 @@ public class CharaCrocodile : CharaBase
         DataTable.CharaDispose[] dispose;
         dispose = DataTable.Instance.getCharaDispose(pattern);
         gameObject.SetActiveRecursively(false);
-        transform.localPosition = new Vector3(dispose[3].Positions[0].x,
-            dispose[3].Positions[0].y,
+        transform.localPosition = new Vector3(dispose[(int)DataTable.eChara.Crocodile].Positions[0].x,
+            dispose[(int)DataTable.eChara.Crocodile].Positions[0].y,
             -2.0f);
         
     }
@@ -27,8 +27,8 @@ public class CharaCrocodile : CharaBase
     {
         DataTable.CharaDispose[] dispose;
         dispose = DataTable.Instance.getCharaDispose(pattern);
-        transform.localPosition = new Vector3(dispose[3].Positions[0].x,
-            dispose[3].Positions[0].y,
+        transform.localPosition = new Vector3(dispose[(int)DataTable.eChara.Crocodile].Positions[0].x,
+            dispose[(int)DataTable.eChara.Crocodile].Positions[0].y,
             -2.0f);
     }
 	

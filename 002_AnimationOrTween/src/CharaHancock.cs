@@ -16,8 +16,8 @@ public class CharaHancock : CharaBase
         DataTable.CharaDispose[] dispose;
         dispose = DataTable.Instance.getCharaDispose(pattern);
      
-        transform.localPosition = new Vector3(dispose[2].Positions[0].x,
-            dispose[2].Positions[0].y,
+        transform.localPosition = new Vector3(dispose[(int)DataTable.eChara.Hancock].Positions[0].x,
+            dispose[(int)DataTable.eChara.Hancock].Positions[0].y,
             -2.0f);
     }
 
@@ -27,8 +27,8 @@ public class CharaHancock : CharaBase
     void Update()
     {
         DataTable.CharaDispose[] dispose = DataTable.Instance.getCharaDispose(pattern);
-        transform.localPosition = new Vector3(dispose[2].Positions[0].x,
-            dispose[2].Positions[0].y,
+        transform.localPosition = new Vector3(dispose[(int)DataTable.eChara.Hancock].Positions[0].x,
+            dispose[(int)DataTable.eChara.Hancock].Positions[0].y,
             -2.0f);
     }
 

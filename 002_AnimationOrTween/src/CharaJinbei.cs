@@ -17,8 +17,8 @@ public class CharaJinbei : CharaBase
         dispose = DataTable.Instance.getCharaDispose(pattern);
         gameObject.SetActiveRecursively(false);
      
-        transform.localPosition = new Vector3(dispose[1].Positions[0].x,
-            dispose[1].Positions[0].y,
+        transform.localPosition = new Vector3(dispose[(int)DataTable.eChara.Jinbei].Positions[0].x,
+            dispose[(int)DataTable.eChara.Jinbei].Positions[0].y,
             -2.0f);
     }
 
@@ -30,8 +30,8 @@ public class CharaJinbei : CharaBase
        DataTable.CharaDispose[] dispose;
        dispose = DataTable.Instance.getCharaDispose(pattern);
         
-       transform.localPosition = new Vector3(dispose[1].Positions[0].x,
-       dispose[1].Positions[0].y,
+       transform.localPosition = new Vector3(dispose[(int)DataTable.eChara.Jinbei].Positions[0].x,
+       dispose[(int)DataTable.eChara.Jinbei].Positions[0].y,
        -2.0f);
     }
 

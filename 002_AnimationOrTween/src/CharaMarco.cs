@@ -34,7 +34,7 @@ public class CharaMarco : CharaBase
 		
 		gameObject.SetActiveRecursively(false);
 		// Placed 50 units right of its spot so Update can slide it in from off screen.
-		transform.localPosition = new Vector3(50+chara_dispose [4].Positions[0].x, chara_dispose [4].Positions[0].y, -8);
+		transform.localPosition = new Vector3(50+chara_dispose [(int)DataTable.eChara.Marco].Positions[0].x, chara_dispose [(int)DataTable.eChara.Marco].Positions[0].y, -8);
 		
 		effSeq_ = -1;
 		invocationY_ = 0.0f;
@@ -48,13 +48,13 @@ public class CharaMarco : CharaBase
 		{
 			// Snaps to the target once within 0.5 units, so a large frame step cannot overshoot
 			// for good.
-			if(transform.position.x > chara_dispose[4].Positions[0].x + 0.5f)
+			if(transform.position.x > chara_dispose[(int)DataTable.eChara.Marco].Positions[0].x + 0.5f)
 			{
 				transform.position += Vector3.left * SPEED * Time.deltaTime;
 			}
 			else
 			{
-				transform.position = new Vector3(chara_dispose[4].Positions[0].x, transform.position.y, transform.position.z);
+				transform.position = new Vector3(chara_dispose[(int)DataTable.eChara.Marco].Positions[0].x, transform.position.y, transform.position.z);
 				invocationY_ = 0.0f;
 				Slide = false;
 			}
@@ -67,7 +67,7 @@ public class CharaMarco : CharaBase
 	}
 
 	//召喚の演出
-	void EffInvocation(GameObject obj)
+	void EffInvocation(GameObject ball)
 	{
 		if(ballObj_ == null) {
 			return;
@@ -83,11 +83,11 @@ public class CharaMarco : CharaBase
 				anime_.Play("marco_attack");
 				// The ball is held at this position through the cut-in, and stays there until the
 				// Cutin coroutine moves the sequence to 2.
-				obj.transform.localPosition = new Vector3(0.0f,-2.0f,0);
+				ball.transform.localPosition = new Vector3(0.0f,-2.0f,0);
 				effSeq_++;
 				break;
 			case 1:
-				obj.transform.localPosition = new Vector3(0.0f,-2.0f,0);
+				ball.transform.localPosition = new Vector3(0.0f,-2.0f,0);
 				break;
 			case 2: 
 				transform.Translate(Vector3.left * SPEED * Time.deltaTime);
@@ -104,11 +104,11 @@ public class CharaMarco : CharaBase
 				if(invocationY_ > lineY)
 				{
 					Debug.Log("EffInvocationd->overLineY:" + vec.x + "," + vec.y);
-					obj.rigidbody.velocity = Vector2.zero;
-					obj.rigidbody.angularVelocity = Vector2.zero;
-					obj.transform.localPosition = new Vector3(0,lineY, 0);
+					ball.rigidbody.velocity = Vector2.zero;
+					ball.rigidbody.angularVelocity = Vector2.zero;
+					ball.transform.localPosition = new Vector3(0,lineY, 0);
 					
-					obj.rigidbody.AddForce(vec.x,vec.y, 0,ForceMode.Impulse);
+					ball.rigidbody.AddForce(vec.x,vec.y, 0,ForceMode.Impulse);
 					waitFlag = false;
 					effSeq_++;
 				}
@@ -124,7 +124,7 @@ public class CharaMarco : CharaBase
 				}
 				// The fade also starts if the injected ball falls below y -2 before the character
 				// reaches the out line.
-				else if(obj.transform.localPosition.y < -2)
+				else if(ball.transform.localPosition.y < -2)
 				{
 					StartCoroutine(Alpha());
 					effSeq_++;
@@ -151,7 +151,7 @@ public class CharaMarco : CharaBase
 		eff_Invocation = false;
 		effSeq_ = -1;
 		anime_.Play("marco_idle");
-		transform.localPosition = new Vector3(50+chara_dispose [4].Positions[0].x, chara_dispose [4].Positions[0].y, -8);
+		transform.localPosition = new Vector3(50+chara_dispose [(int)DataTable.eChara.Marco].Positions[0].x, chara_dispose [(int)DataTable.eChara.Marco].Positions[0].y, -8);
 	}
 	
 	IEnumerator Cutin()

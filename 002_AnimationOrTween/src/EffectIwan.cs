@@ -17,8 +17,7 @@ public class EffectIwan : MonoBehaviour
     void effect()
     {
 		//効果対象へのライフ増え量
-		int LifeUp = dataTbl_.getLifeup();
-		parameter_.addRetryNum(LifeUp);
+		parameter_.addRetryNum(dataTbl_.getLifeup());
 
     }
 }

@@ -69,8 +69,8 @@ public class EnemyAkainuEx : EnemyBase
 		// ボーナスエネミー登録
 		foreach( DataTable.EnemyDispose enemy in akainuData_.BonusEnemys ) {
 			DataTable.eEnemy	type = enemy.EnemyType;
-			GameObject	obj = pinballResource_.getEnemyRoot( type );
-			EnemyBase[]	bonusEnemys = obj.GetComponentsInChildren<EnemyBase>( true );
+			GameObject	enemyRoot = pinballResource_.getEnemyRoot( type );
+			EnemyBase[]	bonusEnemys = enemyRoot.GetComponentsInChildren<EnemyBase>( true );
 			// Each placed enemy takes the next entry of Positions; once Positions runs out, the
 			// remaining inactive enemies are left unregistered.
 			int	nextIndex = 0;
@@ -121,8 +121,7 @@ public class EnemyAkainuEx : EnemyBase
 	}
 
 	Vector2 getInterpolateRoot( Vector2 from , Vector2 to ) {
-		Vector2 result = ( from + to ) / 2;
-		return result;
+		return ( from + to ) / 2;
 	}
 
 	/// <summary>
@@ -441,9 +440,9 @@ public class EnemyAkainuEx : EnemyBase
 
 		// The ball is pushed along its own direction and away from the contact surface, so every
 		// hit bounces it.
-		Vector3 victor = collision.rigidbody.velocity.normalized * objectData_.Bounce;
-		Vector3 victor2 = -contact.normal * objectData_.BumperPower;
-		collision.collider.rigidbody.AddForce( victor + victor2, ForceMode.Impulse );
+		Vector3 addPower_Ball = collision.rigidbody.velocity.normalized * objectData_.Bounce;
+		Vector3 addPower_Object = -contact.normal * objectData_.BumperPower;
+		collision.collider.rigidbody.AddForce( addPower_Ball + addPower_Object, ForceMode.Impulse );
 		SoundPlayer.Instance.playSEDefault( eSE.SE_006_hit , eSEAudio.OneShot1 );
 
 		int damage = 1;
@@ -489,13 +488,11 @@ public class EnemyAkainuEx : EnemyBase
 
 	Vector2 calcMoveSpeed( int index )
 	{
-		Vector2 speed = Vector2.zero;
 		// The unit direction from the current point to the target is scaled on each axis by
 		// MoveSpeed.
 		Vector2 distanceNomalized = getCurrentRoot() - rootList_[ index ];
 		distanceNomalized.Normalize();
-		speed = new Vector2( distanceNomalized.x * -akainuData_.MoveSpeed.x, distanceNomalized.y * -akainuData_.MoveSpeed.y );
-		return speed;
+		return new Vector2( distanceNomalized.x * -akainuData_.MoveSpeed.x, distanceNomalized.y * -akainuData_.MoveSpeed.y );
 	}
 
 	void entryMovePos( int index, Vector2 speed ) {

@@ -669,7 +669,7 @@ public abstract class EnemyBase : ObjectBase
 	/// <summary>
 	/// アルファアニメーション共通処理
 	/// </summary>
-	private IEnumerator alphaAnimationCommon(bool show, float d)
+	private IEnumerator alphaAnimationCommon(bool show, float duration)
 	{
 		this.bAlphaAnim_ = true;
 		// The body collider is off for the whole fade. It is turned back on only after a fade-in,
@@ -683,7 +683,6 @@ public abstract class EnemyBase : ObjectBase
 
 		var c = this.anime_.color;
 		var stime = Time.time;
-		var duration = d;
 
 		// Runs at least one frame, even when the duration is 0.
 		while ( (Time.time - stime) <= duration )

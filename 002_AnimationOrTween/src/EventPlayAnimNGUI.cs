@@ -27,10 +27,7 @@ public class EventPlayAnimNGUI : EventItemBase {
 			StartCoroutine(s.play());
 		}
 
-		List<UITweener> temp_list = new List<UITweener>();
-
-		temp_list.Clear();
-		temp_list = Utility.getNGUIAnimationListBase(this.gameObject, Filter, FilterParam_);
+		List<UITweener> temp_list = Utility.getNGUIAnimationListBase(this.gameObject, Filter, FilterParam_);
 
 		// The wait time is taken from the unsorted list, so the sort below does not change it.
 		float max_time = Utility.getMaxAnimationTime(temp_list);

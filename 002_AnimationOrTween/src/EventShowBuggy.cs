@@ -17,9 +17,7 @@ public class EventShowBuggy : EventItemBase {
     /// </summary>
     public override IEnumerator play()
     {
-        PinballResource resource_ = PinballResource.Instance;
-
-        CharaBuggy buggy = (CharaBuggy)resource_.getCharaRoot(DataTable.eChara.Buggy);
+        CharaBuggy buggy = (CharaBuggy)PinballResource.Instance.getCharaRoot(DataTable.eChara.Buggy);
         Debug.Log("EventShowBuggy->play");
         buggy.gameObject.SetActiveRecursively(true);
 

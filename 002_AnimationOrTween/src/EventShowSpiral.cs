@@ -16,8 +16,7 @@ public class EventShowSpiral : EventItemBase {
     /// </summary>
     public override IEnumerator play()
     {
-        PinballResource resource_ = PinballResource.Instance;
-        CharaJinbei jinbei = (CharaJinbei)resource_.getCharaRoot(DataTable.eChara.Jinbei);
+        CharaJinbei jinbei = (CharaJinbei)PinballResource.Instance.getCharaRoot(DataTable.eChara.Jinbei);
         jinbei.gameObject.SetActiveRecursively(true);
 
         yield return StartCoroutine(jinbei.alphaAnimation(true));
@@ -47,8 +46,8 @@ public class EventShowSpiral : EventItemBase {
 
             DataTable.CharaDispose[] dispose = DataTable.Instance.getCharaDispose(CharaBase.pattern);
 
-            eff.transform.localPosition = new Vector3(dispose[6].Positions[i].x,
-                                                      dispose[6].Positions[i].y,
+            eff.transform.localPosition = new Vector3(dispose[(int)DataTable.eChara.JinbeiAbility].Positions[i].x,
+                                                      dispose[(int)DataTable.eChara.JinbeiAbility].Positions[i].y,
                                                       -2.0f);
         }
 

@@ -15,8 +15,7 @@ public class EventUpdateAceSlot : EventItemBase {
     /// </summary>
     public override IEnumerator play()
     {
-        SlotTimer slotTimer = PinballResource.Instance.getSlotTimer();
-        slotTimer.startAceEffect();
+        PinballResource.Instance.getSlotTimer().startAceEffect();
 
         yield return new WaitForSeconds(1.0f);
     }

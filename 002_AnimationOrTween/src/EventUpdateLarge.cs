@@ -16,8 +16,7 @@ public class EventUpdateLarge : EventItemBase
     /// </summary>
     public override IEnumerator play()
     {
-        SlotTimer slotTimer = PinballResource.Instance.getSlotTimer();
-        slotTimer.startLuffyEffect();
+        PinballResource.Instance.getSlotTimer().startLuffyEffect();
 
         yield return new WaitForSeconds(1.0f);
     }

@@ -15,9 +15,7 @@ public class EventUpdateMarco : EventItemBase {
     /// </summary>
     public override IEnumerator play()
     {
-        PinballResource resource_ = PinballResource.Instance;
-
-        CharaMarco marco= (CharaMarco)resource_.getCharaRoot(DataTable.eChara.Marco);
+        CharaMarco marco= (CharaMarco)PinballResource.Instance.getCharaRoot(DataTable.eChara.Marco);
         Debug.Log("EventShowBuggy->play");
         marco.gameObject.SetActiveRecursively(true);
 

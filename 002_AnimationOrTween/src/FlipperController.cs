@@ -30,7 +30,7 @@ public class FlipperController : MonoBehaviour
 	private Vector3 pos_;
 	private Vector3 rot_;
 
-	private float ball_active;
+	private float pressedTime;
 	private bool ball_hit;
 	private PinballUtility utility_;
 
@@ -165,23 +165,23 @@ public class FlipperController : MonoBehaviour
 		// フリッパーが開いている間の計測
 		if( this.side == eSide.Left)
 		{
-			// ball_active counts how long the target has been at the pressed limit (the left one's
+			// pressedTime counts how long the target has been at the pressed limit (the left one's
 			// is the lower) and resets to zero as soon as it is not.
 			if(this.hingeJoint.spring.targetPosition <= this.hingeJoint.limits.min)
 			{
-				this.ball_active += Time.deltaTime;
+				this.pressedTime += Time.deltaTime;
 			}else
 			{
-				this.ball_active = 0;
+				this.pressedTime = 0;
 			}
 		}else
 		{
 			if(this.hingeJoint.spring.targetPosition >= this.hingeJoint.limits.max)
 			{
-				this.ball_active += Time.deltaTime;
+				this.pressedTime += Time.deltaTime;
 			}else
 			{
-				this.ball_active = 0;
+				this.pressedTime = 0;
 			}
 		}
 
@@ -191,12 +191,12 @@ public class FlipperController : MonoBehaviour
 			if( this.side == eSide.Left){
 	            // The flip sound plays only within 0.1 s of pressing, and only after a fast ball
 	            // left the flipper from its front.
-	            if(this.ball_active < 0.1f && this.ball_hit){
+	            if(this.pressedTime < 0.1f && this.ball_hit){
 	                SoundPlayer.Instance.playSEDefault( eSE.SE_003_flip, eSEAudio.OneShot1 );
 				}
 	        }else
 			{
-	            if(this.ball_active < 0.1f && this.ball_hit){
+	            if(this.pressedTime < 0.1f && this.ball_hit){
 	                SoundPlayer.Instance.playSEDefault( eSE.SE_003_flip, eSEAudio.OneShot1 );
 	            }
 	        }
@@ -268,10 +268,10 @@ public class FlipperController : MonoBehaviour
 			if (collision.gameObject.rigidbody.velocity.magnitude > 10.0f)
 			{
 				// ヒットバネ起動
-				float dunpy = Vector3.Angle((-this.transform.forward), collision.gameObject.rigidbody.velocity);
+				float angle = Vector3.Angle((-this.transform.forward), collision.gameObject.rigidbody.velocity);
 
 				// フリッパーが、打ち込む方向に背を向けている場合は、ヒット判定OFF
-				if((-90.0f < dunpy) && (dunpy < 90.0f))
+				if((-90.0f < angle) && (angle < 90.0f))
 				{
 					hit = true;
 				}
@@ -289,7 +289,7 @@ public class FlipperController : MonoBehaviour
 	{
 		// This scans ball slots 0 to 5 and presses when any active ball is within the distance
 		// band.
-		for (int i = 0; i < 6; i++) {
+		for (int i = 0; i < (int)eBall.MAX; i++) {
 			Ball ball = PinballResource.Instance.getBall ((eBall)i);
 
 			if (!ball.gameObject.active) {

@@ -92,9 +92,9 @@ public class ScoreEffect : MonoBehaviour
         {
             // Runs only after the berry sprite is gone. The loop breaks at the first active popup,
             // so Destroy is reached only when the first popup is inactive.
-            foreach (GameObject tmpMS in MiniScores)
+            foreach (GameObject mini in MiniScores)
             {
-                if (tmpMS.active) break;
+                if (mini.active) break;
                 Destroy(this.gameObject);
             }
         }
@@ -261,9 +261,9 @@ public class ScoreEffect : MonoBehaviour
 		string unitName = null;
 		
 		// スコア配列のオブジェクト使用権を探し、割り当てる
-		foreach(GameObject Score in MiniScores)
+		foreach(GameObject miniScore in MiniScores)
 		{
-			if (Score.active) {
+			if (miniScore.active) {
 				i++;
 				continue;
 			}

@@ -77,8 +77,8 @@ public class SpeedUpFloor : MonoBehaviour {
                 // The paired arrow's name is this arrow's name with its last character replaced by
                 // "2", so "_on_01" pairs with "_on_02". The ball is pushed along the direction
                 // between the two arrows.
-                GameObject Omy = transform.Find(obj.gameObject.name.Remove(obj.gameObject.name.Length - 1) + "2").gameObject;
-                other.rigidbody.AddForce((Omy.transform.position - obj.transform.position).normalized * Accele, ForceMode.Impulse);
+                GameObject pairArrow = transform.Find(obj.gameObject.name.Remove(obj.gameObject.name.Length - 1) + "2").gameObject;
+                other.rigidbody.AddForce((pairArrow.transform.position - obj.transform.position).normalized * Accele, ForceMode.Impulse);
                 obj.GetComponent<SpeedUpFloorParts>().LightUp();
             }
             else
@@ -93,9 +93,9 @@ public class SpeedUpFloor : MonoBehaviour {
                     }
                 }
                 ListSet(ShootList, other.gameObject.name);
-                string T_filename = obj.gameObject.name.Remove(obj.gameObject.name.Length - 1, 1) + "2";
-                GameObject U_obj = transform.Find(T_filename).gameObject;
-                other.rigidbody.AddForce((U_obj.transform.position - other.gameObject.transform.position).normalized * Accele, ForceMode.Impulse);
+                string pairName = obj.gameObject.name.Remove(obj.gameObject.name.Length - 1, 1) + "2";
+                GameObject pairArrow = transform.Find(pairName).gameObject;
+                other.rigidbody.AddForce((pairArrow.transform.position - other.gameObject.transform.position).normalized * Accele, ForceMode.Impulse);
                 obj.GetComponent<SpeedUpFloorParts>().LightUp();
             }
 		}
