@@ -8,8 +8,8 @@ public class AppEvaluateScript : MonoBehaviour {
 	//オリジナルのアプリ評価ウインドウ
 
 	//定数==============================================================
-	const string	PREFS_KEY_WEA2		= "EvaluateApp_Flag";
-	const string	PREFS_KEY_WEA		= "EvaluateApp_Time";
+	const string	PREFS_KEY_RATED_FLAG		= "EvaluateApp_Flag";
+	const string	PREFS_KEY_LAST_SHOWN_TIME		= "EvaluateApp_Time";
 	const string	DATETIME_FMT		= "yyyy/MM/dd HH:mm:ss";
 	/// <summary>
 	/// Ten days in seconds: 10*24*60*60 = 864000.
@@ -73,10 +73,10 @@ public class AppEvaluateScript : MonoBehaviour {
 		bool ret = false;
 
 		//このアプリを既に評価済みである？
-		bool flag = ( ( PlayerPrefs.GetInt( PREFS_KEY_WEA2, 0 ) != 0 ) ? true : false );
+		bool alreadyRated = ( ( PlayerPrefs.GetInt( PREFS_KEY_RATED_FLAG, 0 ) != 0 ) ? true : false );
 		// "Button_01_rate" and "Button_03_dont_rate" set this flag; "later" lets the prompt return
 		// after ten days.
-		if( flag )
+		if( alreadyRated )
 		////////////////////
 		{
 			//二度とこの処理は行われない
@@ -86,7 +86,7 @@ public class AppEvaluateScript : MonoBehaviour {
 		////////////////////
 
 		//前回時刻
-		System.DateTime time = System.DateTime.Parse( PlayerPrefs.GetString( PREFS_KEY_WEA, "2000/01/01 00:00:00" ) );
+		System.DateTime time = System.DateTime.Parse( PlayerPrefs.GetString( PREFS_KEY_LAST_SHOWN_TIME, "2000/01/01 00:00:00" ) );
 		if( ( System.DateTime.Now - time ).TotalSeconds < NEXT_DISPTIME_MAX )
 		////////////////////
 		{
@@ -97,7 +97,7 @@ public class AppEvaluateScript : MonoBehaviour {
 		////////////////////
 
 		//今回時刻を記録
-		PlayerPrefs.SetString( PREFS_KEY_WEA, System.DateTime.Now.ToString( DATETIME_FMT ) );
+		PlayerPrefs.SetString( PREFS_KEY_LAST_SHOWN_TIME, System.DateTime.Now.ToString( DATETIME_FMT ) );
 		PlayerPrefs.Save();
 
 		gameObject.SetActiveRecursively(true);
@@ -218,7 +218,7 @@ public class AppEvaluateScript : MonoBehaviour {
 		{
 		case "Button_01_rate":		//「ぜひアプリを評価したい!」
 			// The store URL opens before the close animation runs; the app is then rated.
-			PlayerPrefs.SetInt( PREFS_KEY_WEA2, 1 );
+			PlayerPrefs.SetInt( PREFS_KEY_RATED_FLAG, 1 );
 			PlayerPrefs.Save();
 			Application.OpenURL(NetworkUtility.GetURL(NetworkUtility.TypeURL.URL_StoreMyApp));
 			yield return EventPlayer.Instance.StartCoroutine( ClosedWindow() );
@@ -233,7 +233,7 @@ public class AppEvaluateScript : MonoBehaviour {
 		case "Button_03_dont_rate":			//「評価せずに使い続ける。」
 			// Saved immediately so the choice survives the app being killed while the window
 			// closes.
-			PlayerPrefs.SetInt( PREFS_KEY_WEA2, 1 );
+			PlayerPrefs.SetInt( PREFS_KEY_RATED_FLAG, 1 );
 			PlayerPrefs.Save();
 			yield return EventPlayer.Instance.StartCoroutine( ClosedWindow() );
 			gameObject.SetActiveRecursively(false);

@@ -159,7 +159,6 @@ public class BGMController : MonoBehaviour
 				//フレーズのみ一定時間経過後の再生処理
 				else if(bs.isPlaying && bs.time > bi.BGMClip.length - 1 && bi.BGMSample != 0 && bs.loop == false && bi.BGMLoop)
 				{
-					const int delay = 0;
 					// Within the final second, go back to the restart sample.
 					bs.timeSamples = bi.BGMSample;
 					continue;

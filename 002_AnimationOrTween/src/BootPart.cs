@@ -25,9 +25,9 @@ public class BootPart : LoadObjectsHolder
         // Index 0 is the panel loaded just above, and false keeps the prefab's local transform.
         // Only its widgets are disabled; nextPart re-enables them before MainStage.
         GameObject LoadObj = instantiateObject(0, false);
-        UIWidget[] temp = LoadObj.GetComponentsInChildren<UIWidget>();
-        foreach (UIWidget t in temp) {
-            t.enabled = false;
+        UIWidget[] widgets = LoadObj.GetComponentsInChildren<UIWidget>();
+        foreach (UIWidget widget in widgets) {
+            widget.enabled = false;
         }
 
         // 生成する最初のPart作成

@@ -395,11 +395,10 @@ public class GlobalGameData : MonoBehaviour {
 		// reads as Old.
 		if (iTrophyState < 0) {
 			iTrophyState = (int)TrophyState.None;
-		} else if (iTrophyState > 3) {
+		} else if (iTrophyState > (int)TrophyState.Old) {
 			iTrophyState = (int)TrophyState.Old;
 		}
-		TrophyState CurState = (TrophyState)iTrophyState;
-		return CurState;
+		return (TrophyState)iTrophyState;
 	}
 	
 	/// <summary>
@@ -478,8 +477,7 @@ public class GlobalGameData : MonoBehaviour {
 	{
 		// The default is the current in-memory volume, so with no saved key the field value of 1.0
 		// is kept.
-		float fWork = PlayerPrefs.GetFloat(PREFS_SOUND_BGM_VOLUME, instance.Option.BGM_Volume);
-		instance.Option.BGM_Volume = fWork;
+		instance.Option.BGM_Volume = PlayerPrefs.GetFloat(PREFS_SOUND_BGM_VOLUME, instance.Option.BGM_Volume);
 		return instance.Option.BGM_Volume;
 	}
 	/// <summary>
@@ -487,8 +485,7 @@ public class GlobalGameData : MonoBehaviour {
 	/// </summary>
 	public static float LoadOptionSoundSEVolume()
 	{
-		float fWork = PlayerPrefs.GetFloat(PREFS_SOUND_SE_VOLUME, instance.Option.SE_Volume);
-		instance.Option.SE_Volume = fWork;
+		instance.Option.SE_Volume = PlayerPrefs.GetFloat(PREFS_SOUND_SE_VOLUME, instance.Option.SE_Volume);
 		return instance.Option.SE_Volume;
 	}
 	/// <summary>

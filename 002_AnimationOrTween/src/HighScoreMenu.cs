@@ -12,10 +12,10 @@ public class HighScoreMenu : MonoBehaviour
 		this.send = GlobalGameData.LoadRankingTransmissionActive();
 
 		root_ = transform.Find("Score_menu").gameObject;
-		var root2 = root_.transform.Find("Scores").gameObject;
-        setScore(root2.transform.Find("1st_score"), GlobalGameData.LoadRanking(0).score);
-        setScore(root2.transform.Find("2nd_score"), GlobalGameData.LoadRanking(1).score);
-        setScore(root2.transform.Find("3rd_score"), GlobalGameData.LoadRanking(2).score);
+		var scoresRoot = root_.transform.Find("Scores").gameObject;
+        setScore(scoresRoot.transform.Find("1st_score"), GlobalGameData.LoadRanking(0).score);
+        setScore(scoresRoot.transform.Find("2nd_score"), GlobalGameData.LoadRanking(1).score);
+        setScore(scoresRoot.transform.Find("3rd_score"), GlobalGameData.LoadRanking(2).score);
 		//送信条件の表示と送信ボタンの有効無効
 		if (NetworkController.Instance.BrisanexMember) {
 			setConditionText(root_, send);
@@ -67,15 +67,15 @@ public class HighScoreMenu : MonoBehaviour
 	/// </summary>
 	private void setScore(Transform parent, ulong score)
 	{
-		ulong num = 1;
+		ulong place = 1;
 		for ( int i = 1; i <= 10; ++i )
 		{
 			var sprite = parent.Find("num" + i.ToString("00")).GetComponent<UISprite>();
 
-			// For example, with score 1234 and num 10, this gives (1234 % 100) / 10 = 3.
-			sprite.spriteName = sprite.spriteName.Substring(0, sprite.spriteName.Length - 1) + ((score % (num * 10) / num)).ToString();
+			// For example, with score 1234 and place 10, this gives (1234 % 100) / 10 = 3.
+			sprite.spriteName = sprite.spriteName.Substring(0, sprite.spriteName.Length - 1) + ((score % (place * 10) / place)).ToString();
 			sprite.MakePixelPerfect();
-			num *= 10;
+			place *= 10;
 
 		}
 	}

@@ -21,8 +21,8 @@ public class LogoPart : PartBase {
 	GameObject PanelRuleObj;
 	RulesMenu PanelRuleDlg;
 	
-	bool m_rule1;
-	bool m_rule2;
+	bool m_ruleWindowShown;
+	bool m_ruleAccepted;
 	
     public override void load() {
         loadObject("Prefabs/Panel_Splash_Welnolio", typeof(GameObject));
@@ -66,11 +66,11 @@ public class LogoPart : PartBase {
 			Input.enable = true;
 			
 			// OKボタンが押されるまで待つ
-			m_rule2 = false;
+			m_ruleAccepted = false;
 			// If ShowWindow returns false, the wait below is skipped.
-			m_rule1 = PanelRuleDlg.ShowWindow();
-			// m_rule2 is set by button when Button_OK is pressed.
-			while(m_rule1 && !m_rule2){
+			m_ruleWindowShown = PanelRuleDlg.ShowWindow();
+			// m_ruleAccepted is set by button when Button_OK is pressed.
+			while(m_ruleWindowShown && !m_ruleAccepted){
 				yield return 0;
 			}
 			Input.enable = false;
@@ -103,7 +103,7 @@ public class LogoPart : PartBase {
 		switch(trg.name) {
 			case "Button_OK":
 				PanelRuleDlg.SaveRulesFlag();
-				m_rule2 = true;
+				m_ruleAccepted = true;
 				break;
 			default:
 				yield return 0;

@@ -76,8 +76,8 @@ public class NetworkController : MonoBehaviour {
 			m_BrisanexMember = ( m_ServerCheck && NetworkUtility.ConvertResponseToGameInitiate( www.text ) );
 		}
 		m_RegistTrophy.errorCode = 0;
-		int num = GlobalGameData.GetTrophyStateNum( GlobalGameData.TrophyState.Unregistered );
-		if( num == 0 ) { yield break; }
+		int count = GlobalGameData.GetTrophyStateNum( GlobalGameData.TrophyState.Unregistered );
+		if( count == 0 ) { yield break; }
 
 		// The server's achievement ids, one for each trophy in TrophyType order
 		www = Post( NetworkUtility.GetURL( NetworkUtility.TypeURL.URL_TrophyAchieveInfo ), NetworkUtility.ConvertRequestToTrophyAchieve() );
@@ -85,11 +85,11 @@ public class NetworkController : MonoBehaviour {
 		m_RegistTrophy.errorCode = NetworkUtility.ConvertErrorCode( www.error );
 		if( m_RegistTrophy.errorCode != 0 ) { yield break; }
 		ResponseTrophyAchieveInfo info = NetworkUtility.ConvertResponseToTrophyAchieve( www.text )[0];
-		int[] ids = new int[num];
-		num = 0;
+		int[] ids = new int[count];
+		count = 0;
 		for( int i = 0; i < (int)GlobalGameData.TrophyType.No_Max; i++ ) {
 			if( GlobalGameData.GetTrophyState( (GlobalGameData.TrophyType)i ) == GlobalGameData.TrophyState.Unregistered ) {
-				ids[num++] = info.achieveID[i];
+				ids[count++] = info.achieveID[i];
 			}
 		}
 		www = Post( NetworkUtility.GetURL( NetworkUtility.TypeURL.URL_TrophyAchieveRegist ), NetworkUtility.ConvertRequestToTrophyRegist( info.puzzleID, ids ) );

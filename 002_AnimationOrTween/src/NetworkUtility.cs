@@ -72,9 +72,9 @@ public class NetworkUtility : MonoBehaviour {
 		// returned.
 		if( tu == TypeURL.URL_UserPolicy || tu == TypeURL.URL_UserPolicy2 ) {
 			if( m_urlRoot != null && m_urlRoot.IndexOf( "http" ) == 0 ) {
-				return string.Empty + m_urlRoot + m_urlList[11];
+				return string.Empty + m_urlRoot + m_urlList[(int)TypeURL.URL_UserPolicy];
 			} else {
-				return string.Empty + m_urlList[12];
+				return string.Empty + m_urlList[(int)TypeURL.URL_UserPolicy2];
 			}
 		} else if( tu == TypeURL.URL_StoreMyApp || tu == TypeURL.URL_LinkUrl || tu == TypeURL.URL_StorePortalApp ) {
 			// These entries are already absolute URLs, so no root is prefixed; the enum value is
@@ -590,8 +590,8 @@ public class NetworkUtility : MonoBehaviour {
 			// Each UTF-8 byte becomes one char of the same value, so the result carries the UTF-8
 			// bytes one per char; "あ" (3 UTF-8 bytes) becomes 3 chars. Anything that re-encodes
 			// the string must use a one-byte-per-char encoding to keep the bytes.
-			byte[] resultByte = new byte[]{utf8Bytes[i], (byte)0x00 };
-			resultUtf8String += (char)System.BitConverter.ToChar(resultByte,0);
+			byte[] resultByte = new byte[]{utf8Bytes[i], 0x00 };
+			resultUtf8String += System.BitConverter.ToChar(resultByte,0);
 		}
 		return resultUtf8String;
 	}
@@ -727,10 +727,10 @@ public class NetworkUtility : MonoBehaviour {
 		Transform objBack = objButton.Find( "Background" );
 		if ( objBack == null ) { return; }
 
-		BoxCollider bomCol		= objButton.gameObject.GetComponent<BoxCollider>();
+		BoxCollider buttonCollider		= objButton.gameObject.GetComponent<BoxCollider>();
 		UITexture backUiTex		= objBack.gameObject.GetComponent<UITexture>();
 
-		if ( bomCol == null || backUiTex == null ) { return; }
+		if ( buttonCollider == null || backUiTex == null ) { return; }
 
 		//サイズ調整する
 		float outWidth = tex.width;
@@ -761,7 +761,7 @@ public class NetworkUtility : MonoBehaviour {
 		// Explicit scale is set after MakePixelPerfect so the fitted size wins.
 		objBack.transform.localScale				= new Vector3( outWidth, outHeight, 1);
 
-		bomCol.size									= new Vector3( outWidth, outHeight, 1);	// ボタンサイズ設定
+		buttonCollider.size									= new Vector3( outWidth, outHeight, 1);	// ボタンサイズ設定
 	}
 
 	public static void DestroyNguiButton( GameObject obj )

@@ -92,9 +92,9 @@ public abstract class PartBase : LoadObjectsHolder {
                 GameObject LoadObj = FindGameObject("Panel_Nowloading", false);
                 if (LoadObj) {
                     LoadObj.SetActiveRecursively(true);
-                    UIWidget[] temp = LoadObj.GetComponentsInChildren<UIWidget>();
-                    foreach (UIWidget t in temp) {
-                        t.enabled = true;
+                    UIWidget[] widgets = LoadObj.GetComponentsInChildren<UIWidget>();
+                    foreach (UIWidget widget in widgets) {
+                        widget.enabled = true;
                     }
                 }
                 else {
@@ -165,9 +165,9 @@ public abstract class PartBase : LoadObjectsHolder {
             // The loading panel is hidden before the fade-in so it never shows over the new part.
             GameObject LoadObj = FindGameObject("Panel_Nowloading", false);
             if (LoadObj) {
-                UIWidget[] temp = LoadObj.GetComponentsInChildren<UIWidget>();
-                foreach (UIWidget t in temp) {
-                    t.enabled = false;
+                UIWidget[] widgets = LoadObj.GetComponentsInChildren<UIWidget>();
+                foreach (UIWidget widget in widgets) {
+                    widget.enabled = false;
                 }
                 LoadObj.SetActiveRecursively(false);
             }

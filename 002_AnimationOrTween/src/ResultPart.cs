@@ -103,14 +103,14 @@ public class ResultPart : PartBase
                 Message(true);
                 sendButtonActive(true);
                 Menu.transform.Find("Button_sendscore").gameObject.SendMessage("OnEnable");
-                Message2(false);
+                MessageMojack(false);
             }
             else
             {
                 Message(false);
                 sendButtonActive(false);
                 Menu.transform.Find("Button_sendscore").gameObject.SendMessage("OnHover", true);
-                Message2(false);
+                MessageMojack(false);
             }
         }
         else
@@ -120,14 +120,14 @@ public class ResultPart : PartBase
                 Message(true);
                 sendButtonActive(true);
                 Menu.transform.Find("Button_sendscore").gameObject.SendMessage("OnEnable");
-                Message2(true);
+                MessageMojack(true);
             }
             else
             {
 				Message(false) ;
                 sendButtonActive(true);
                 Menu.transform.Find("Button_sendscore").gameObject.SendMessage("OnEnable");
-                Message2(true);
+                MessageMojack(true);
             }
         }
 
@@ -392,7 +392,7 @@ public class ResultPart : PartBase
     }
 
     //----------------------------------------
-    private void Message2(bool flag)
+    private void MessageMojack(bool flag)
     {
         GameObject msgObj = Menu.transform.Find("Label_Mojack").gameObject ;
         UILabel msg = msgObj.GetComponent<UILabel>();
@@ -448,9 +448,8 @@ public class ResultPart : PartBase
         //----------------------------------------------------------
         if (res.errorCode == 0)
         {
-			bool send = true ;
 			// Only a successful send (error code 0) marks the ranking as transmitted.
-			GlobalGameData.SaveRankingTransmissionActive( send ) ;
+			GlobalGameData.SaveRankingTransmissionActive( true ) ;
 
             NetworkController.Instance.ShowWindow(NetworkController.WindowType.RESULT_SENDSCORE_OK, true);
             NetworkController.Instance.SetWindowBtnFunc(gameObject);
@@ -487,14 +486,14 @@ public class ResultPart : PartBase
 				Message( true );
 				sendButtonActive(true);
 				Menu.transform.Find("Button_sendscore").gameObject.SendMessage("OnEnable");
-		        Message2(false);
+		        MessageMojack(false);
 			}
 			else
 			{
 				Message( false );
 				sendButtonActive(false);
 				Menu.transform.Find("Button_sendscore").gameObject.SendMessage("OnHover", true);
-			    Message2(false);
+			    MessageMojack(false);
 			}
 		}
 		else
@@ -504,14 +503,14 @@ public class ResultPart : PartBase
 				Message( true );
 				sendButtonActive(true);
 				Menu.transform.Find("Button_sendscore").gameObject.SendMessage("OnEnable");
-		        Message2(true);
+		        MessageMojack(true);
 			}
 			else
 			{
 				Message( false );
 				sendButtonActive(true);
 				Menu.transform.Find("Button_sendscore").gameObject.SendMessage("OnEnable");
-		        Message2(true);
+		        MessageMojack(true);
 			}
 		}
 	}

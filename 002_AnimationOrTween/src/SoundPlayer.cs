@@ -115,7 +115,7 @@ public class SoundPlayer : MonoBehaviour {
 	/// Four SE channels shared by every instance; only the first instance's Awake fills them with
 	/// AudioSources.
 	/// </summary>
-	private static SEAudioInfo[]	SEAudios_ = new SEAudioInfo[4] ;
+	private static SEAudioInfo[]	SEAudios_ = new SEAudioInfo[(int)eSEAudio.Max] ;
 
 	/// <summary>
 	/// Two BGM channels; index 0 is the default channel used by playBGMDefault.
@@ -204,7 +204,7 @@ public class SoundPlayer : MonoBehaviour {
 
 			// AddComponentは追加したアドレスを返してくれるのでそれを保持しておくことで、多対応としてます
 
-			for( int i = 0 ; i < 4 ; i++ )
+			for( int i = 0 ; i < (int)eSEAudio.Max ; i++ )
 
 			{
 
@@ -1254,7 +1254,7 @@ public class SoundPlayer : MonoBehaviour {
 		{
 
 			// The index is not range checked here, unlike setVolume and getVolume.
-			src = BGMAudios_[(int)idx].config.source;
+			src = BGMAudios_[idx].config.source;
 
 		}
 
@@ -1262,7 +1262,7 @@ public class SoundPlayer : MonoBehaviour {
 
 		{
 
-			src = SEAudios_[(int)idx].config.source ;
+			src = SEAudios_[idx].config.source ;
 
 		}
 
@@ -1354,7 +1354,7 @@ public class SoundPlayer : MonoBehaviour {
 
 			{
 
-				return BGMAudios_[(int)idx].config.source.volume;
+				return BGMAudios_[idx].config.source.volume;
 
 			}
 
@@ -1362,7 +1362,7 @@ public class SoundPlayer : MonoBehaviour {
 
 			{
 
-				return SEAudios_[(int)idx].config.source.volume;
+				return SEAudios_[idx].config.source.volume;
 
 			}
 

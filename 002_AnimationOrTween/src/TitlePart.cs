@@ -70,25 +70,25 @@ public class TitlePart : PartBase {
 		NetworkController.Instance.CreateAdmobButton(PanelTitleObj.transform.FindChild("Buttons"), new Vector3(0.0f, -400.0f, -10.0f), "button", gameObject, 640.0f, 100.0f);
 		NetworkController.Instance.ChangeAdmobButton(true);
 
-		titleButtonsAnimation = PanelTitleObj.AddComponent< EventPlayAnim >() as EventPlayAnim;
+		titleButtonsAnimation = PanelTitleObj.AddComponent< EventPlayAnim >();
 		titleButtonsAnimation.AnimationName = "motion_title_00";
 
 		GameObject hotToPlayObj = instantiateObject((int)eObject.HotToPlay);
-		howToMenu_ = hotToPlayObj.AddComponent< HowToMenu >() as HowToMenu;
+		howToMenu_ = hotToPlayObj.AddComponent< HowToMenu >();
 		howToMenu_.setup();
 		howToMenu_.gameObject.SetActiveRecursively(false);
 
 		GameObject optionObj = instantiateObject((int)eObject.Option);
-		optionMenu_ = optionObj.AddComponent< SoundMenu >() as SoundMenu;
+		optionMenu_ = optionObj.AddComponent< SoundMenu >();
 		optionMenu_.gameObject.SetActiveRecursively(false);
 
 		PanelFade = GameObject.Find("Fade");
 
-		tutorial_ = optionObj.AddComponent< Tutorial >() as Tutorial;
-		vibration_ = optionObj.AddComponent< Vibration >() as Vibration;
+		tutorial_ = optionObj.AddComponent< Tutorial >();
+		vibration_ = optionObj.AddComponent< Vibration >();
 
 		GameObject hiscoreObject = instantiateObject((int)eObject.HighScore);
-		hiscoreMenu_ = hiscoreObject.AddComponent< HighScoreMenu >() as HighScoreMenu;
+		hiscoreMenu_ = hiscoreObject.AddComponent< HighScoreMenu >();
 		hiscoreObject.SetActiveRecursively(false);
 
 		GameObject communicationObject = instantiateObject((int)eObject.Communication);
@@ -104,12 +104,12 @@ public class TitlePart : PartBase {
 		// DlgEvaApp
 		GameObject evaObject = instantiateObject((int)eObject.DlgEvaApp);
 		evaObject.transform.localPosition = new Vector3(0, 0, -20);
-		m_AppEva = evaObject.AddComponent<AppEvaluateScript>() as AppEvaluateScript;
+		m_AppEva = evaObject.AddComponent<AppEvaluateScript>();
 		m_AppEva.Setup();
 		evaObject.SetActiveRecursively(false);
 
 		GameObject dialogObject = instantiateObject((int)eObject.QuitDialog, false);
-		backKeyDialog_ = dialogObject.GetComponent<BackKeyMenu>() as BackKeyMenu;
+		backKeyDialog_ = dialogObject.GetComponent<BackKeyMenu>();
 		backKeyDialog_.gameObject.SetActiveRecursively(false);
 		
 		//	入力無効にして開始

@@ -34,12 +34,12 @@ public class TutorialController : MonoBehaviour {
 	public IEnumerator play()
 	{
 		mask_.SetActiveRecursively(true);		//マスク表示
-		int currentPage_ = 1;
+		int currentPage = 1;
 		// Assumes pages are numbered 1..n with no gaps; a missing number throws
 		// KeyNotFoundException.
-		while( pageDict_.Keys.Count >= currentPage_ )
+		while( pageDict_.Keys.Count >= currentPage )
 		{
-			GameObject page = pageDict_[currentPage_];
+			GameObject page = pageDict_[currentPage];
 			page.SetActiveRecursively(true);		//ページ表示
 			yield return new WaitForSeconds(0.5f);	//0.5秒待機
 			
@@ -55,7 +55,7 @@ public class TutorialController : MonoBehaviour {
 			//次ページ表示
 			page.SetActiveRecursively(false);		//現在のページ非表示
 			tapObj_.SetActiveRecursively(false);	//tapscreen非表示
-			currentPage_++;
+			currentPage++;
 		}
 		mask_.SetActiveRecursively(false);		//マスク非表示
 	}

@@ -12,7 +12,7 @@ public class Vibration : MonoBehaviour
 	//-------------------------------------------------------
 	//定数
 	//-------------------------------------------------------
-	public const string 					TUTORIAL_CHECK_BOX = "VibCheckbox";
+	public const string 					VIBRATION_CHECK_BOX = "VibCheckbox";
 	
 	//-------------------------------------------------------
 	//参照
@@ -28,16 +28,16 @@ public class Vibration : MonoBehaviour
 	//-------------------------------------------------------
 	public void setup()
 	{
-		GameObject obj = GameObject.Find(TUTORIAL_CHECK_BOX) as GameObject;
-		if(obj != null)
+		GameObject checkboxObj = GameObject.Find(VIBRATION_CHECK_BOX);
+		if(checkboxObj != null)
 		{
-			checkbox_ = obj.GetComponent<UICheckbox>() as UICheckbox;
+			checkbox_ = checkboxObj.GetComponent<UICheckbox>();
 			if(checkbox_ != null)
 			{
 				// Syncs the checkbox to the saved setting before choosing message 450 (on) or 451
 				// (off).
 				checkbox_.isChecked = GlobalGameData.LoadVibrationFlag();
-				vib = GameObject.Find("vibration").GetComponentInChildren<UILabel>() as UILabel;
+				vib = GameObject.Find("vibration").GetComponentInChildren<UILabel>();
 				if(checkbox_.isChecked){
 					vib.text = MessageResource.Instance.getMessage(450);
 				}else{
